@@ -2,7 +2,6 @@ using System;
 using Microsoft.Win32;
 using System.Linq;
 using System.Collections.Generic;
-using Com.DocuSign.core;
 
 
 namespace Com.DocuSign.DSA

@@ -1046,7 +1046,7 @@ namespace Com.DocuSign.DSA
                         {
                             inbuff = new byte[25000 - scomc_msg_header_size];
                             if (!m_Sock.Xmsg(mobbuff, mobbuff.Length, ref serverMsg, adminLogin ?
-                                ARClientServerMessageType.ADMINCLIENT : ARClientServerMessageType.CLIENT
+                                ARClientServerMessageType.SSPI_WITH_ADMIN : ARClientServerMessageType.SSPI
                                 ))
                             {
                                 // could not send read
@@ -1355,7 +1355,7 @@ namespace Com.DocuSign.DSA
 
             Byte[] serverMsg = null;
             if (!m_Sock.Xmsg(mobbuff, mobbuff.Length, ref serverMsg, adminLogin ?
-                ARClientServerMessageType.ADMINUSRPWD : ARClientServerMessageType.USRPWD
+                ARClientServerMessageType.USRPWD_WITH_ADMIN : ARClientServerMessageType.USRPWD
             ))
             {
                 retCode = MOB_LOGIN_SEND_RECV_ERR;

@@ -83,7 +83,7 @@ namespace Com.DocuSign.DSA
             m_MobServerInfo.ServerKind = ServerKind.Standalone;
             // With no fixed address the session may fail over to other configured servers; with a
             // fixed address recovery is off and comm errors end the call.
-            m_RecoverMethod = string.IsNullOrEmpty(serverAddress) ? RecoverMethod.Active : RecoverMethod.None;
+            m_RecoverMethod = string.IsNullOrEmpty(serverAddress) ? RecoverMethod.Auto : RecoverMethod.None;
         }
 
         /// <summary>
@@ -817,7 +817,7 @@ namespace Com.DocuSign.DSA
 
         /// <summary>
         /// Local configuration overrides only the fields it actually sets. AuthMode.None,
-        /// DirectoryKind.Auto, 0 and an empty name mean "keep what the server reported".
+        /// DirectoryKind.None, 0 and an empty name mean "keep what the server reported".
         /// </summary>
         private void SetServerConfiguration(ServerConfiguration srvCfg)
         {
@@ -825,7 +825,7 @@ namespace Com.DocuSign.DSA
                 m_MobServerInfo.AuthMode = srvCfg.AuthMode;
             if (srvCfg.AuthMode2 != AuthMode.None)
                 m_MobServerInfo.AuthMode2 = srvCfg.AuthMode2;
-            if (srvCfg.DirectoryKind != DirectoryKind.Auto)
+            if (srvCfg.DirectoryKind != DirectoryKind.None)
                 m_MobServerInfo.DirectoryKind = srvCfg.DirectoryKind;
             if (srvCfg.SubDirectoryKind != 0)
                 m_MobServerInfo.SubDirectoryKind = srvCfg.SubDirectoryKind;

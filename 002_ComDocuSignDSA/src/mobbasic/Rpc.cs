@@ -1,6 +1,5 @@
 using System;
 using Com.DocuSign.DSA.Rpc;
-using Com.DocuSign.DSA.Utils;
 
 namespace Com.DocuSign.DSA.mobbasic
 {
