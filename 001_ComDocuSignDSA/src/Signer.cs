@@ -4,6 +4,7 @@ using System.Linq;
 
 using System.Security.Cryptography.X509Certificates;
 using System.Drawing;
+using Com.DocuSign.DSA.Crypt;
 
 namespace Com.DocuSign.DSA
 {

@@ -1,4 +1,7 @@
-using Com.DocuSign.DSA.DSAEnum;
+using static Com.DocuSign.DSA.DSAEnum;
+using Com.DocuSign.DSA.REST;
+using Com.DocuSign.DSA.RPC;
+using Com.DocuSign.DSA.Crypt;
 
 namespace Com.DocuSign.DSA
 {

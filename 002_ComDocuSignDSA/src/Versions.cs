@@ -4,6 +4,7 @@ using System.Reflection;
 [assembly: AssemblyCopyright(Versions.GENERAL_LEGAL_COPYRIGHT)]
 [assembly: AssemblyTrademark(Versions.GENERAL_COMMENTS)]
 [assembly: AssemblyCompany(Versions.GENERAL_COMPANY_NAME)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Security.Tests")]
 
 #pragma warning disable 436	// redefinition of type
 

@@ -274,7 +274,7 @@ namespace Com.DocuSign.DSA.Crypt
                 // The OCSP mode is sent as a DWORD. The URL is only sent when the mode is not
                 // NONE.
                 SetConfValue(SAPIHelper.SAPIEnumConfID.EMBED_OCSP, (int)signatureOptions.EmbedOCSP);
-                if (signatureOptions.EmbedOCSP != DSAEnum.OCSPType.NONE)
+                if (signatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NONE)
                 {
                     SetConfValue(SAPIHelper.SAPIEnumConfID.OCSP_URL, signatureOptions.OCSPUrl);
                 }

@@ -11,7 +11,6 @@ using Org.BouncyCastle.Asn1;
 using System.Net;
 using System.IO;
 using Org.BouncyCastle.Asn1.Cmp;
-using Com.DocuSign.DSA.Crypt.Device;
 
 namespace Com.DocuSign.DSA.Crypt
 {
@@ -61,7 +60,7 @@ namespace Com.DocuSign.DSA.Crypt
                     } // internal CA 
                     else
                         throw new DSAException(string.Format("GetOCSP:failed to get ocsp error: {0}", exp.Message),
-                                               DSAException.ExceptionErrorCode.OCSPGetFailed, global::Com.DocuSign.DSA.Crypt.DSAException.ExceptionFamily.Pkcs7Writer);
+                                               DSAException.ExceptionErrorCode.OCSPGetFailed, DSAException.ExceptionFamily.Pkcs7Writer);
                 }
 
                 this.ValidateOCSPResponse(certificate, ocspResponse);
@@ -76,7 +75,7 @@ namespace Com.DocuSign.DSA.Crypt
             catch (Exception exp)
             {
                 throw new DSAException(string.Format("GetOCSP:failed to get ocsp error: {0}", exp.Message),
-                             DSAException.ExceptionErrorCode.OCSPGetFailed, global::Com.DocuSign.DSA.Crypt.DSAException.ExceptionFamily.Pkcs7Writer);
+                             DSAException.ExceptionErrorCode.OCSPGetFailed, DSAException.ExceptionFamily.Pkcs7Writer);
             }
         }
 
@@ -224,14 +223,14 @@ namespace Com.DocuSign.DSA.Crypt
                     if (!basic.Verify(basic.GetCerts()[0].GetPublicKey()))
                     {
                         throw new DSAException(string.Format("ValidateOCSPResponse: failed to verify ocsp response", new object[0]),
-                                                            DSAException.ExceptionErrorCode.OCSPGetFailed, global::Com.DocuSign.DSA.Crypt.DSAException.ExceptionFamily.Pkcs7Writer);
+                                                            DSAException.ExceptionErrorCode.OCSPGetFailed, DSAException.ExceptionFamily.Pkcs7Writer);
                     }
                 }
             }
             else if (!basic.Verify(basic.GetCerts()[0].GetPublicKey()))
             {
                 throw new DSAException(string.Format("ValidateOCSPResponse: failed to verify ocsp response", new object[0]),
-                                                        DSAException.ExceptionErrorCode.OCSPGetFailed, global::Com.DocuSign.DSA.Crypt.DSAException.ExceptionFamily.Pkcs7Writer);
+                                                        DSAException.ExceptionErrorCode.OCSPGetFailed, DSAException.ExceptionFamily.Pkcs7Writer);
             }
 
             SingleResp[] responses = basic.Responses;
@@ -243,10 +242,10 @@ namespace Com.DocuSign.DSA.Crypt
             {
                 if (obj is RevokedStatus)
                     throw new DSAException(string.Format("ValidateOCSPResponse: certificate revoked status {0}", obj),
-                                                         DSAException.ExceptionErrorCode.OCSPGetFailed, global::Com.DocuSign.DSA.Crypt.DSAException.ExceptionFamily.Pkcs7Writer);
+                                                         DSAException.ExceptionErrorCode.OCSPGetFailed, DSAException.ExceptionFamily.Pkcs7Writer);
                 else if (obj is UnknownStatus)
                     throw new DSAException(string.Format("ValidateOCSPResponse: certificate unknown status {0}", obj),
-                                                         DSAException.ExceptionErrorCode.OCSPGetFailed, global::Com.DocuSign.DSA.Crypt.DSAException.ExceptionFamily.Pkcs7Writer);
+                                                         DSAException.ExceptionErrorCode.OCSPGetFailed, DSAException.ExceptionFamily.Pkcs7Writer);
             }
 
 

@@ -181,7 +181,7 @@ namespace Com.DocuSign.DSA.Crypt
                     returnedSignSize = sign.GetContents().Length;
 
                     // reserve space for the ocsp responses and the time stamp token
-                    if (this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NO)
+                    if (this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NONE)
                     {
                         // Reserves OCSPMaxSize per certificate except one, the root, which is
                         // never queried. For example, a chain of 3 with a limit of 4000 adds 8000
@@ -304,7 +304,7 @@ namespace Com.DocuSign.DSA.Crypt
                 signedAttributes.Add(cert);
             }
             // build the revocation info
-            if (this.m_SignatureOptions.EmbedCRLs || (this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NO && isSignOp == true))
+            if (this.m_SignatureOptions.EmbedCRLs || (this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NONE && isSignOp == true))
             {
                 Asn1TaggedObject revocationCRLInfo = null;
                 Asn1TaggedObject revocationOCSPInfo = null;
@@ -320,7 +320,7 @@ namespace Com.DocuSign.DSA.Crypt
 
                 // When both kinds are present, this OCSP-only sequence replaces the CRL one,
                 // unless the combined case below applies.
-                if (this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NO && isSignOp == true)
+                if (this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NONE && isSignOp == true)
                 {
                     // get the ocsp response
                     revocationOCSPInfo = this.BuildOCSPAttribute();
@@ -330,7 +330,7 @@ namespace Com.DocuSign.DSA.Crypt
 
                 // Both are combined only when the chain has more than two certificates; otherwise
                 // the OCSP sequence set above is kept and the CRLs are dropped.
-                if (this.m_SignatureOptions.EmbedCRLs && this.CertificateChain.Count > 2 && this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NO)
+                if (this.m_SignatureOptions.EmbedCRLs && this.CertificateChain.Count > 2 && this.m_SignatureOptions.EmbedOCSP != DSAEnum.OCSPMode.NONE)
                 {
                     if (isSignOp == true)
                     {
@@ -407,7 +407,7 @@ namespace Com.DocuSign.DSA.Crypt
 
             // extract the list that need to get the crl before forming the attribute
             // if no ocsp, then all the list, otherwise without the first certificate
-            if (this.m_SignatureOptions.EmbedOCSP == DSAEnum.OCSPMode.NO)
+            if (this.m_SignatureOptions.EmbedOCSP == DSAEnum.OCSPMode.NONE)
             {
                 certList = this.CertificateChain;
             }

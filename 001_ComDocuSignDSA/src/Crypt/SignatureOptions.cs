@@ -1,6 +1,4 @@
-using Com.DocuSign.DSA.DSAUI;
 using Com.DocuSign.DSA.UM;
-using Com.DocuSign.DSA.Utils;
 using System;
 using System.Linq;
 

@@ -1,3 +1,4 @@
+using RPCObjectType = Com.DocuSign.DSA.PKCS11ObjectType;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using System;
@@ -47,7 +48,7 @@ namespace Com.DocuSign.DSA.RPC
         /// <summary>
         /// StoreID of the repository the object is persisted in.
         /// </summary>
-        public StoreID m_StoreID = null;
+        public StoreID m_StoreID;
 
 		/// <summary>
 		///  PKCS11 binary object value
@@ -83,9 +84,9 @@ namespace Com.DocuSign.DSA.RPC
 		{
 			{RPCObjectType.None, MobObjectType.None},
 			{RPCObjectType.Cert, MobObjectType.Cert},
-			{RPCObjectType.Public,  MobObjectType.PubKey},
-			{RPCObjectType.Private, MobObjectType.PrivKey},
-			{RPCObjectType.Data, MobObjectType.SignTemplate},
+			{RPCObjectType.Public,  MobObjectType.Public},
+			{RPCObjectType.Private, MobObjectType.Private},
+			{RPCObjectType.Data, MobObjectType.Data},
 		};
 
 		/// <summary>

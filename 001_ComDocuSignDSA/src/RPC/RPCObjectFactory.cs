@@ -1,3 +1,4 @@
+using RPCObjectType = Com.DocuSign.DSA.PKCS11ObjectType;
 using System;
 
 namespace Com.DocuSign.DSA.RPC

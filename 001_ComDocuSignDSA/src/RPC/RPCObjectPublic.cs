@@ -1,3 +1,4 @@
+using RPCObjectType = Com.DocuSign.DSA.PKCS11ObjectType;
 using System.IO;
 using System.Text;
 

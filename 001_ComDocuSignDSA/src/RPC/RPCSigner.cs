@@ -1,3 +1,4 @@
+using RPCObjectType = Com.DocuSign.DSA.PKCS11ObjectType;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +50,7 @@ namespace Com.DocuSign.DSA.RPC
             AuthMode rpcAuthMode = ConvertToRPCLoginAuthMode(userCreds);
             // A password login keeps whatever auth mode the session already has; any other
             // credential type overwrites it.
-            if (rpcAuthMode != AuthMode.MANUAL_PASSWORD /*AM_MANUAL_PASSWORD*/)
+            if (rpcAuthMode != AuthMode.None /*AM_MANUAL_PASSWORD*/)
                 m_MobSession.AuthMode = rpcAuthMode;
 
             // The cache is cleared before the login call, so a failed login leaves it empty rather
@@ -80,7 +81,7 @@ namespace Com.DocuSign.DSA.RPC
             if (signPassword != null)
             {
                 // Any credential type other than OTP is sent as a manual password.
-                AuthMode sp_authMode = (signPassword.CredsType == DSAEnum.CredentialsType.OTP) ? AuthMode.LDAP_OTP_TOKEN : AuthMode.MANUAL_PASSWORD; ;
+                AuthMode sp_authMode = (signPassword.CredsType == DSAEnum.CredentialsType.OTP) ? AuthMode.OTP : AuthMode.None; ;
                 rc = m_MobSession.SignLogin(signPassword.Password, sp_authMode);
                 if (rc != MobLocal.MOB_OK)
                     throw new RpcDSAException(string.Format("RPCSigner::Sign: Failed Extended Auth login {0} - rc = {1}", signPassword.User, rc), DSAException.ExceptionErrorCode.ExtAuthSignFailed, rc);
@@ -89,7 +90,7 @@ namespace Com.DocuSign.DSA.RPC
             {
                 // Without sign credentials, signing is refused whenever the session has a second
                 // auth mode other than manual password.
-                if (m_MobSession.AuthMode2 != AuthMode.MANUAL_PASSWORD) /*AM_MANUAL_PASSWORD*/
+                if (m_MobSession.AuthMode2 != AuthMode.None) /*AM_MANUAL_PASSWORD*/
                     throw new RpcDSAException(string.Format("RPCSigner::Sign: AuthMode2 is defined, but sign creds are not supllied"), DSAException.ExceptionErrorCode.ExtAuthSignFailed, 0);
             }
 
@@ -157,7 +158,7 @@ namespace Com.DocuSign.DSA.RPC
 
             foreach (RPCObject s in m_RPCObjectMap[RPCObjectType.Cert])
             {
-                X509Certificate2 cert = new X509Certificate2(((RPCObjectCert)s).m_ObjectValue);
+                X509Certificate2 cert = new X509Certificate2(((RPCObjectCertificate)s).m_ObjectValue);
                 DSACertificate dsaCert = new DSACertificate(cert);
 
                 //Apply SoftCIT check
@@ -233,7 +234,7 @@ namespace Com.DocuSign.DSA.RPC
 
             #region Add Graphical Signature
 
-            int rc = m_MobSession.ObjectWrite(StoreID.USER_DATA, newDataObjId, dataToAdd);
+            int rc = m_MobSession.ObjectWrite(StoreID.Private, newDataObjId, dataToAdd);
 
             if (rc != MobLocal.MOB_OK)
                 throw new RpcDSAException(string.Format("RPCSigner::AddGrSigImage: Failed to add graphical signature with rc-{0}", rc), DSAException.ExceptionErrorCode.RpcAddGrImgFailed, rc);
@@ -355,18 +356,18 @@ namespace Com.DocuSign.DSA.RPC
         /// </summary>
         internal static AuthMode ConvertToRPCLoginAuthMode(Credentials creds)
         {
-            AuthMode rpcAuthModeToRet = AuthMode.MANUAL_PASSWORD; /*AM_MANUAL_PASSWORD*/
+            AuthMode rpcAuthModeToRet = AuthMode.None; /*AM_MANUAL_PASSWORD*/
             if (creds.CredsType == DSAEnum.CredentialsType.SAML)
-                rpcAuthModeToRet = AuthMode.SAML;                   /*AM_SGN_CONSUMER_SAML*/
+                rpcAuthModeToRet = AuthMode.SAMLServerSide;                 /*AM_SGN_CONSUMER_SAML*/
             else if (creds.CredsType == DSAEnum.CredentialsType.KERBEROS)
             {
                 if (string.IsNullOrEmpty(creds.User))
-                    rpcAuthModeToRet = AuthMode.OBLITER_SWS_KERBEROS;/*AM_OBLITER_SWS_KERBEROS*/
+                    rpcAuthModeToRet = AuthMode.SSPI;/*AM_OBLITER_SWS_KERBEROS*/
                 else
-                    rpcAuthModeToRet = AuthMode.SGN_AGENT_KERBEROS; /*AM_SGN_AGENT_KERBEROS*/           
+                    rpcAuthModeToRet = AuthMode.SSPIUserPaasword; /*AM_SGN_AGENT_KERBEROS*/           
             }
             else if (creds.CredsType == DSAEnum.CredentialsType.JWT)
-                rpcAuthModeToRet = AuthMode.SAML_JWT;               /*AM_SAML_JWT*/
+                rpcAuthModeToRet = AuthMode.JWTServerSide;             /*AM_SAML_JWT*/
             else if (creds.CredsType == DSAEnum.CredentialsType.STANDARD)
                 rpcAuthModeToRet = (AuthMode)999;                   /*Not defined in RPC MOB*/
 

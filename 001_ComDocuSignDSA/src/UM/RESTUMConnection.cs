@@ -29,13 +29,13 @@ namespace Com.DocuSign.DSA.UM
 			StdLog.SL.Write(LogEventType.Dump, "RestConnection::Open: Validate credentials");
 			//Create user rest client
 			m_RestClient = new RestClient(m_IpAddress, credentials.User, Convert.ToBase64String(credentials.Password),
-				(credentials.CredsType == DSAEnum.CredentialsType.SAML ? RestClient.RESTV1PasswordType.eTypeSaml : RestClient.RESTV1PasswordType.eTypeDocuSign));
+				(credentials.CredsType == DSAEnum.CredentialsType.SAML ? RestClient.RESTV1PasswordType.SAML : RestClient.RESTV1PasswordType.Binary));
 			//Create authentication information, for future calls
 			m_AuthRequest = new ValidateCredsRequest();
 			m_AuthRequest.Username = credentials.User;
 			m_AuthRequest.Domain = credentials.Domain;
 			m_AuthRequest.Password = Convert.ToBase64String(credentials.Password);
-			m_AuthRequest.PasswordType = (int)RestClient.RESTV1PasswordType.eTypeSha256;
+			m_AuthRequest.PasswordType = (int)RestClient.RESTV1PasswordType.Binary;
 			m_AuthRequest.SamlAuth = (credentials.CredsType == DSAEnum.CredentialsType.SAML);
 			//authenticate the user against user management module
 
@@ -86,7 +86,7 @@ namespace Com.DocuSign.DSA.UM
 			addUserReq.commonName = userCN;
 			addUserReq.Email = userEmail;
 			addUserReq.Password = Convert.ToBase64String(password);
-			addUserReq.PasswordType = (int)RestClient.RESTV1PasswordType.eTypeSha256;
+			addUserReq.PasswordType = (int)RestClient.RESTV1PasswordType.Binary;
 			addUserReq.Rights = (int)userRights;
 			UserGetResponse userGetResp = m_RestClient.AddUser(addUserReq);
 			if (userGetResp.Success == false)
@@ -153,7 +153,7 @@ namespace Com.DocuSign.DSA.UM
 						   (DSAEnum.UserType)userGetResp.Data.kind, userGetResp.Data.rights, pwdChangeTime,
 						   new Guid(userGetResp.Data.guid),
 						   (DSAEnum.UserEnrollmentStatus)userGetResp.Data.enrollmentStatus, (DSAEnum.UserEnrollmentReason)userGetResp.Data.enrollmentReason,
-						   (DSAEnum.UserLoginStatus)(userGetResp.Data.userStatusEnabled ? DSAEnum.UserLoginStatusFlag.ENABLED : DSAEnum.UserLoginStatusFlag.DISABLED),
+						   (DSAEnum.UserLoginStatus)(userGetResp.Data.userStatusEnabled ? DSAEnum.UserLoginStatus.ENABLED : DSAEnum.UserLoginStatus.DISABLED),
 						   userGetResp.Data.signatureCounter1, userGetResp.Data.signatureCounter2, userGetResp.Data.signatureCounter3,
 						   (DSAEnum.UserCertificateStatus)userGetResp.Data.certificateStatus, (DSAEnum.PandingRequestStatus)userGetResp.Data.certificateRequestStatus);
 
@@ -188,7 +188,7 @@ namespace Com.DocuSign.DSA.UM
 			StdLog.SL.Write(LogEventType.Dump, "RestConnection::SetCredentials: ");
 			ChangeUserPasswordRequest changePassReq = new ChangeUserPasswordRequest();
 			changePassReq.Credentials.Password = Convert.ToBase64String(password);
-			changePassReq.Credentials.PasswordType = (int)RestClient.RESTV1PasswordType.eTypeSha256;
+			changePassReq.Credentials.PasswordType = (int)RestClient.RESTV1PasswordType.Binary;
 			GeneralResponseBase changePassResp = m_RestClient.ChangeUserPassword(userLoginName, changePassReq);
 			if (changePassResp.Success == false)
 			{

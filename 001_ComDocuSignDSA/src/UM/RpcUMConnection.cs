@@ -72,7 +72,7 @@ namespace Com.DocuSign.DSA.UM
             AuthMode authMode = RPC.RPCSigner.ConvertToRPCLoginAuthMode(credentials);
             // AuthModeNone leaves the session's current auth mode unchanged instead of overwriting
             // it.
-            if(authMode != AuthMode.AuthModeNone)
+            if(authMode != AuthMode.None)
             {
                 this.m_MobSession.AuthMode = authMode;
             }
@@ -247,13 +247,13 @@ namespace Com.DocuSign.DSA.UM
             StdLog.SL.Write(LogEventType.Dump, "RpcUMConnection::GetUser: ");
             string userCN =null;
             string userEmail = null;
-            UserType userType = UserType.UTNone;
+            UserType userType = UserType.None;
             String userGuid = null;
             int groupTechId = 0;
             UInt32 expirationDateValue = 0; 
-            UserEnrollmentStatus userEnrollStatus = UserEnrollmentStatus.EsPending;
-            UserEnrollmentReason userEnrollReason = UserEnrollmentReason.ErNone;
-            UserLoginStatus userLoginStatus = UserLoginStatus.UlAllow;
+            UserEnrollmentStatus userEnrollStatus = UserEnrollmentStatus.None;
+            UserEnrollmentReason userEnrollReason = UserEnrollmentReason.None;
+            UserLoginStatus userLoginStatus = UserLoginStatus.Enable;
             int userPswdExpDays = 0;
             int userExpVal = 0;
             int userAttempts = 0;
@@ -296,8 +296,8 @@ namespace Com.DocuSign.DSA.UM
             System.DateTime time = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(Convert.ToInt32(expirationDateValue));
             // new Guid requires userGuid to be a parseable GUID string, otherwise it throws
             // FormatException.
-            User user = new User(userLoginName, userCN.ToString(), userEmail.ToString(), userType, groupTechId, time,
-                                    new Guid(userGuid), userEnrollStatus, userEnrollReason, userLoginStatus, userPswdExpDays, 
+            User user = new User(userLoginName, userCN.ToString(), userEmail.ToString(), (DSAEnum.UserType)userType, groupTechId, time,
+                                    new Guid(userGuid), (DSAEnum.UserEnrollmentStatus)userEnrollStatus, (DSAEnum.UserEnrollmentReason)userEnrollReason, (DSAEnum.UserLoginStatus)userLoginStatus, userPswdExpDays, 
                                     userExpVal, userAttempts, (DSAEnum.UserCertificateStatus)userCertificateStatus, (DSAEnum.PandingRequestStatus)userPandingRequestStatus);
 
             StdLog.SL.Write(LogEventType.Dump, "RpcUMConnection::GetUser: End");
@@ -321,7 +321,7 @@ namespace Com.DocuSign.DSA.UM
             byte[] userInfoBytes = Encoding.Default.GetBytes(userInfoData);
             int retcode;
             // No login name is passed, so the call acts on the session's logged-in user.
-            retcode = this.m_MobSession.AddUserExtInfo(userExtInfoType, userInfoBytes, true, 0u);
+            retcode = this.m_MobSession.AddUserExtInfo((UserInfoType)userExtInfoType, userInfoBytes, true, 0u);
 
             if (retcode != 0)
             {
@@ -341,7 +341,7 @@ namespace Com.DocuSign.DSA.UM
         {
             StdLog.SL.Write(LogEventType.Dump, "RpcUMConnection::DeleteUserExtInfo: ");
             int retcode;
-            retcode = this.m_MobSession.DeleteUserExtInfo(userExtInfoType, 0u);
+            retcode = this.m_MobSession.DeleteUserExtInfo((UserInfoType)userExtInfoType, 0u);
 
             if (retcode != 0)
             {
@@ -363,7 +363,7 @@ namespace Com.DocuSign.DSA.UM
             StdLog.SL.Write(LogEventType.Dump, "RpcUMConnection::GetUserExtInfo: ");
             byte[] userInfoBytes = null;
             int retcode;
-            retcode = this.m_MobSession.GetUserExtInfo(userExtInfoType, out userInfoBytes, 0u);
+            retcode = this.m_MobSession.GetUserExtInfo((UserInfoType)userExtInfoType, out userInfoBytes, 0u);
 
             if (retcode != 0)
             {

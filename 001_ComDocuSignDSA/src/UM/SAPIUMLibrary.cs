@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
 
-using Com.DocuSign.DSA.helper;
 
 namespace Com.DocuSign.DSA.UM
 {

@@ -1,4 +1,3 @@
-using Com.DocuSign.DSA.helper;
 using System;
 
 namespace Com.DocuSign.DSA.UM
