@@ -191,11 +191,20 @@ namespace Com.DocuSign.DSA
                     System.Text.Encoding.UTF8.GetString(response, 0, readcount);
                 }
 
-                m_SslStream = new SslStream(stream, true, ValidateServerCertificate, null);
-
-                m_SslStream.AuthenticateAsClient("cosign", null, System.Security.Authentication.SslProtocols.Tls12, false);
-
                 m_Client = tcpClient;
+                m_SslStream = new SslStream(stream, true, ValidateServerCertificate, null);
+                try
+                {
+                    m_SslStream.AuthenticateAsClient("cosign", null, System.Security.Authentication.SslProtocols.Tls12, false);
+                }
+                catch (Exception ex)
+                {
+                    // A server the proxy cannot reach, or one that fails the handshake, is a
+                    // failed connect, so the caller can try the next server.
+                    LOG(LogEventType.Error, "Unable to establish a secure connection: ", ex.Message);
+                    Close();
+                    return (int)MobLocal.MOB_UNABLE_TO_CONNECT;
+                }
 
                 return 0;
             }

@@ -100,7 +100,7 @@ namespace Com.DocuSign.DSA.Crypt
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         internal delegate int SAPILGetCRL(IntPtr Handle,
-                                        [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)]byte[] CRL,
+                                        [Out, MarshalAs(UnmanagedType.LPArray)]byte[] CRL,
                                         ref UInt32 CRLLen);
         internal SAPILGetCRL CallSAPILGetCRL { get; private set; }
 
@@ -120,7 +120,7 @@ namespace Com.DocuSign.DSA.Crypt
         internal delegate int SAPILCertificateGetFieldByHandle(IntPtr Handle, 
                                     IntPtr certHandle,
                                     SAPIHelper.SAPIEnumCertField fieldID,
-                                    [In, Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)]byte[] value,
+                                    [In, Out, MarshalAs(UnmanagedType.LPArray)]byte[] value,
                                     ref UInt32 valueLen,
                                     SAPIHelper.SAPIEnumDataType fieldType);
         internal SAPILCertificateGetFieldByHandle CallSAPILCertificateGetFieldByHandle { get; private set; }
@@ -144,7 +144,7 @@ namespace Com.DocuSign.DSA.Crypt
                                                           IntPtr graphicImageHandle,
                                                           [Out] StringBuilder graphicImageName,
                                                           ref UInt32 dataFormat,
-                                                          [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 6)]byte[] graphicImage,
+                                                          [Out, MarshalAs(UnmanagedType.LPArray)]byte[] graphicImage,
                                                           ref UInt32 graphicImageLen,
                                                           ref UInt32 width,
                                                           ref UInt32 height,

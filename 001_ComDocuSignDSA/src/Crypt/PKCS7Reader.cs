@@ -48,6 +48,14 @@ namespace Com.DocuSign.DSA.Crypt
 				var enumerator = signers.GetEnumerator();
 				enumerator.MoveNext();
 				m_SignerInfo = (SignerInformation)enumerator.Current;
+				// DER encoding sorts the certificate set, so the signer's certificate is moved to
+				// the front, where the callers take it from.
+				foreach (Org.BouncyCastle.X509.X509Certificate cert in x509Certs.GetMatches(m_SignerInfo.SignerID))
+				{
+					X509Certificate2 signer = m_CertificateChain.Find(c => c.Equals(new X509Certificate2(cert.GetEncoded())));
+					m_CertificateChain.Remove(signer);
+					m_CertificateChain.Insert(0, signer);
+				}
 			}
 			catch (Exception ex)
 			{

@@ -367,7 +367,7 @@ namespace Com.DocuSign.DSA.Document
                 // image to its pixel width and height. For example, a 200x50 image with Fracx 0.5
                 // covers 100 units across.
                 string imgString = string.Format("q\n{0} 0 0 {1} {2} {3} cm\n0 G\n1 i q\n{4} 0 0 {5} 0 0 cm\n/Img0 Do\nQ\n\nS\nQ\n" +
-                    "q\n0 g\n1 i\nBT\nET\nQ\n", lid.Fracx, lid.Fracy, lid.X, lid.Y, img.Image.Width, img.Image.Height);
+                    "q\n0 g\n1 i\nBT\nET\nQ\n", lid.Fracx, lid.Fracy, lid.X, lid.Y, img.GetAsNumber(PdfName.Width).IntValue, img.GetAsNumber(PdfName.Height).IntValue);
 
                 xobj.SetStreamContent(imgString);
                 PdfHelpers.Put(xobj, "FormType", new PdfNumber(1));
@@ -401,10 +401,10 @@ namespace Com.DocuSign.DSA.Document
             signRefDict.Put(new PdfName("TransformMethod"), new PdfName("DocMDP"));
             signRefDict.Put(new PdfName("Data"), refCatalog);
             PdfDictionary dicTransformParams = new PdfDictionary();
-            dicTransformParams.Put(PdfName.TYPE, PdfName.TRANSFORMPARAMS);
+            dicTransformParams.Put(PdfName.TYPE, PdfName.Transformparams);
             dicTransformParams.Put(PdfName.V, new PdfName("1.2"));
             dicTransformParams.Put(PdfName.P, new PdfNumber((int)cl));
-            signRefDict.Put(PdfName.TRANSFORMPARAMS, dicTransformParams);
+            signRefDict.Put(PdfName.Transformparams, dicTransformParams);
             PdfArray returnArray = new PdfArray(signRefDict);
             return returnArray;
         }
@@ -459,8 +459,7 @@ namespace Com.DocuSign.DSA.Document
             PdfXObject frm = new PdfXObject(new PdfRectangle(0, 0, awidth, aheight), stamper.Writer);
             PdfHelpers.Put(frm, "FormType", new PdfNumber(1));
 
-            // The blank XObject gets content here but is never referenced from any resource
-            // dictionary below.
+            // The blank XObject is the n0 layer FRM draws first.
             PdfXObject blank = new PdfXObject(new PdfRectangle(0, 0, awidth, aheight), stamper.Writer);
             blank.SetStreamContent("% DSBlank");
 
@@ -475,8 +474,8 @@ namespace Com.DocuSign.DSA.Document
             PdfDictionary xobjDict = new PdfDictionary();
             PdfHelpers.Put(resourceDictionary, "XObject", xobjDict);
 
-            // n0 is drawn first even though nothing here adds an n0 entry to the XObject
-            // dictionary.
+            // n0 is drawn first.
+            PdfHelpers.Put(xobjDict, "n0", blank.IndirectObject.IndirectReference);
             string layerNames = "q 1 0 0 1 0 0 cm /n0 Do Q";
             string format = "\nq 1 0 0 1 0 0 cm /n{0} Do Q";
             foreach (int key in lidc.Keys)
@@ -490,7 +489,7 @@ namespace Com.DocuSign.DSA.Document
             }
 
             frm.SetStreamContent(layerNames);
-            PdfDictionary dictionary4 = frm.GetAsDict(PdfName.RESOURCES);
+            PdfDictionary dictionary4 = frm.GetAsDict(PdfName.Resources);
             dictionary4.Remove(new PdfName("ProcSet"));
 
             resourceDictionary = PdfHelpers.GetAsDict(layer2, "Resources");
@@ -671,13 +670,13 @@ namespace Com.DocuSign.DSA.Document
             // under its original Root reference, so the increment holds the new catalog.
             if ((attributes.CertificationLevel != PdfCertificationLevel.NotCertified) && (!isElectronicSignature))
             {
-                if (catalog.Get(PdfName.PERMS) != null)
-                    catalog.Remove(PdfName.PERMS);
+                if (catalog.Get(PdfName.Perms) != null)
+                    catalog.Remove(PdfName.Perms);
 
                 PdfIndirectReference refCatalogRoot;
                 refCatalogRoot = reader.Trailer.GetAsIndirectObject(new PdfName("Root"));
                 PdfArray signRef = CreateSignatureReference(attributes.CertificationLevel, m_Reader.Trailer.GetAsIndirectObject(new PdfName("Root")));
-                fieldDict2Sign.Put(PdfName.REFERENCE, signRef);
+                fieldDict2Sign.Put(PdfName.Reference, signRef);
             }
 
             if (!isElectronicSignature)
@@ -693,7 +692,7 @@ namespace Com.DocuSign.DSA.Document
                 {
                     PdfDictionary perms = new PdfDictionary();
                     perms.Put(new PdfName("DocMDP"), cryptoDictionaryReference.IndirectReference);
-                    catalog.Put(PdfName.PERMS, perms);
+                    catalog.Put(PdfName.Perms, perms);
                     stempler.Writer.AddToBody(catalog, m_Reader.Trailer.GetAsIndirectObject(new PdfName("Root")));
                 }
 
@@ -704,11 +703,11 @@ namespace Com.DocuSign.DSA.Document
 
                 var signDictionary = reader.Catalog;
 
-                PdfDictionary dicAcroForm = signDictionary.GetAsDict(PdfName.ACROFORM);
+                PdfDictionary dicAcroForm = signDictionary.GetAsDict(PdfName.Acroform);
                 if (dicAcroForm == null)
                 {
                     StdLog.SL.Write(LogEventType.Detail, "dicAcroForm is null. It might be an indirect object");
-                    PdfIndirectReference acroFormIndirect = signDictionary.GetAsIndirectObject(PdfName.ACROFORM);
+                    PdfIndirectReference acroFormIndirect = signDictionary.GetAsIndirectObject(PdfName.Acroform);
                     if (acroFormIndirect == null)
                     {
                         StdLog.SL.Write(LogEventType.Error, "can't find acroform. raising exception");
@@ -731,10 +730,10 @@ namespace Com.DocuSign.DSA.Document
                 // Fields may be a direct array or an indirect object, and each form is resolved
                 // here. The array is changed in place, so removing the entry takes the field out
                 // of the form.
-                PdfArray array = dicAcroForm.GetAsArray(PdfName.FIELDS);
+                PdfArray array = dicAcroForm.GetAsArray(PdfName.Fields);
                 if (array == null)
                 {
-                    PdfIndirectReference refFromArray = dicAcroForm.GetAsIndirectObject(PdfName.FIELDS);
+                    PdfIndirectReference refFromArray = dicAcroForm.GetAsIndirectObject(PdfName.Fields);
                     if (refFromArray == null)
                     {
                         StdLog.SL.Write(LogEventType.Error, "can't find fields in acroform. raising exception");
@@ -776,7 +775,7 @@ namespace Com.DocuSign.DSA.Document
             stempler.MarkUsed(reader.Catalog);
             // The field dictionary needs its original object number so it is written again as that
             // object rather than as a new one.
-            fieldDict.IndRef = new PRIndirectReference(reader, sigField.FieldReference.Number);
+            fieldDict.IndRef = (PrIndirectReference)sigField.FieldReference;
             stempler.MarkUsed(fieldDict);
             stempler.Close();
 
@@ -957,13 +956,13 @@ namespace Com.DocuSign.DSA.Document
 
 			// An existing DSS is reused, so entries for earlier signatures stay and this
 			// signature's VRI entry is added next to them.
-			PdfObject obj = PdfHelpers.GetRealObject(dictCatalog, PdfName.DSS, stamper.Reader);
+			PdfObject obj = PdfHelpers.GetRealObject(dictCatalog, new PdfName("DSS"), stamper.Reader);
 			PdfDictionary dss = obj as PdfDictionary;
 			if (dss == null)
 				dss = new PdfDictionary();
-			PdfHelpers.Put(dss, "Type", PdfName.DSS);
+			PdfHelpers.Put(dss, "Type", new PdfName("DSS"));
 
-			PdfObject obj2 = PdfHelpers.GetRealObject(dictCatalog, PdfName.VRI, stamper.Reader);
+			PdfObject obj2 = PdfHelpers.GetRealObject(dictCatalog, new PdfName("VRI"), stamper.Reader);
 			PdfDictionary vri = obj2 as PdfDictionary;
 			if (vri == null)
 				vri = new PdfDictionary();
@@ -1059,7 +1058,7 @@ namespace Com.DocuSign.DSA.Document
 			PdfHelpers.Put(vri, sigHash, _ref2.IndirectReference);
 
 			_ref2 = stamper.Writer.AddToBody(vri, false);
-			dss.Put(PdfName.VRI, _ref2.IndirectReference);
+			dss.Put(new PdfName("VRI"), _ref2.IndirectReference);
 
 			_ref2 = stamper.Writer.AddToBody(dss, false);
 			dictCatalog.Put(new PdfName("DSS"), _ref2.IndirectReference);
@@ -1349,7 +1348,7 @@ namespace Com.DocuSign.DSA.Document
 			PdfReader reader = OpenForReading(Stream, null);       
 			
 			// Go over the document's AcroForm		
-			List<PRAcroForm.FieldInformation> fields = null;
+			IList<PrAcroForm.FieldInformation> fields = null;
 
 		    // Fields come from m_Reader, the reader just opened or cached by OpenForReading.
 		    if (m_Reader.AcroForm != null)
@@ -1521,13 +1520,13 @@ namespace Com.DocuSign.DSA.Document
 			// /Rotate is set to 0 while the annotation is added, so the stamper doesn't turn the
 			// rectangle again. It is then restored, so the page itself isn't changed.
 			PdfDictionary pageDictionary = reader.GetPageN(pageNo);
-			pageDictionary.Put(PdfName.ROTATE, new PdfNumber(0));
+			pageDictionary.Put(PdfName.Rotate, new PdfNumber(0));
 
-			sig.SetWidget(rect, PdfAnnotation.HIGHLIGHT_OUTLINE);
+			sig.SetWidget(rect, PdfAnnotation.HighlightOutline);
 			sig.Flags = 4;
 			stempler.AddAnnotation(sig, pageNo);
 			pageDictionary = reader.GetPageN(pageNo);
-			pageDictionary.Put(PdfName.ROTATE, new PdfNumber(pageRotation));
+			pageDictionary.Put(PdfName.Rotate, new PdfNumber(pageRotation));
 			// Enable digital signatures
 			// http://stackoverflow.com/questions/3792609/programmatically-create-digital-signing-field-to-be-signed-in-adobe-viewer
 			stempler.Writer.SigFlags = SigFlagsSignaturesExistAppendOnly;
@@ -1598,11 +1597,11 @@ namespace Com.DocuSign.DSA.Document
 			PdfDictionary fieldDict = fd as PdfDictionary;
 			if (fieldDict != null)
 			{
-				fieldDict.IndRef = new PRIndirectReference(reader, sigField.FieldReference.Number); 
+				fieldDict.IndRef = (PrIndirectReference)sigField.FieldReference; 
 
 				//remove from the content stream
 				fieldDict.Remove(PdfName.V);
-				fieldDict.Remove(PdfName.AP);
+				fieldDict.Remove(PdfName.Ap);
 				stamper.MarkUsed(fieldDict);
 			}
 
@@ -1622,11 +1621,11 @@ namespace Com.DocuSign.DSA.Document
 		private PdfArray GetAcroFieldsRefs()
 		{
 			PdfDictionary catalog = m_Reader.Catalog;
-			PdfDictionary dicAcroForm = catalog.GetAsDict(PdfName.ACROFORM);
+			PdfDictionary dicAcroForm = catalog.GetAsDict(PdfName.Acroform);
 			if (dicAcroForm == null)
 			{
 				StdLog.SL.Write(LogEventType.Detail, "dicAcroForm is null. It might be an indirect object");
-				PdfIndirectReference acroFormIndirect = catalog.GetAsIndirectObject(PdfName.ACROFORM);
+				PdfIndirectReference acroFormIndirect = catalog.GetAsIndirectObject(PdfName.Acroform);
 				if (acroFormIndirect == null)
 				{
 					StdLog.SL.Write(LogEventType.Error, "can't find acroform. raising exception");
@@ -1646,10 +1645,10 @@ namespace Com.DocuSign.DSA.Document
 				}
 			}
 
-			PdfArray array = dicAcroForm.GetAsArray(PdfName.FIELDS);
+			PdfArray array = dicAcroForm.GetAsArray(PdfName.Fields);
 			if (array == null)
 			{
-				PdfIndirectReference refFromArray = dicAcroForm.GetAsIndirectObject(PdfName.FIELDS);
+				PdfIndirectReference refFromArray = dicAcroForm.GetAsIndirectObject(PdfName.Fields);
 				if (refFromArray == null)
 				{
 					StdLog.SL.Write(LogEventType.Error, "can't find fields in acroform. raising exception");
@@ -1686,7 +1685,7 @@ namespace Com.DocuSign.DSA.Document
 			StreamUpdate usc = new StreamUpdate(Stream);
 			PdfStamper stamper = new PdfStamper(reader, usc, '\0', true);
 
-			List<PRAcroForm.FieldInformation> fies = null;
+			IList<PrAcroForm.FieldInformation> fies = null;
 
             if (reader.AcroForm != null)
                 fies = reader.AcroForm.Fields;
@@ -1698,7 +1697,7 @@ namespace Com.DocuSign.DSA.Document
 			}
 
 			// Scan fields to find the one that is to be removed
-			PRAcroForm.FieldInformation _fi = null;
+			PrAcroForm.FieldInformation _fi = null;
 			int fieldOffsetToRemove = -1;
 			// The position found in reader.AcroForm.Fields is used as the index into the Fields
 			// array, so the two must list the fields in the same order.
@@ -1726,7 +1725,7 @@ namespace Com.DocuSign.DSA.Document
 			stamper.MarkUsed(reader.Catalog);
 
 			// This is the AcroForm
-			PdfIndirectReference acroFormIndirect = reader.Catalog.GetAsIndirectObject(PdfName.ACROFORM);
+			PdfIndirectReference acroFormIndirect = reader.Catalog.GetAsIndirectObject(PdfName.Acroform);
 			if (acroFormIndirect != null)
 			{
 				StdLog.SL.Write(LogEventType.Dump, "Remove: writing acroform again");
@@ -1736,16 +1735,16 @@ namespace Com.DocuSign.DSA.Document
 			// The page the signature field is placed on
 			int pageNo = sigField.Template.Page;
 			PdfDictionary page = reader.GetPageN(pageNo);
-			PRIndirectReference pageRef = reader.GetPageOrigRef(pageNo);
+			PrIndirectReference pageRef = reader.GetPageOrigRef(pageNo);
 
 			// Update widget list for this page - remove the reference to the removed field
-			PdfArray widgetRef = page.GetAsArray(PdfName.ANNOTS);
+			PdfArray widgetRef = page.GetAsArray(PdfName.Annots);
 			fieldOffsetToRemove = -1;
 			// The widget is found by object number alone in the page's Annots and taken out, so
 			// the field's annotation leaves the page too.
 			for (int k = 0; k < widgetRef.Size; ++k)
 			{
-				PdfIndirectReference ref2 = widgetRef[k] as PRIndirectReference;
+				PdfIndirectReference ref2 = widgetRef[k] as PrIndirectReference;
 				if ((_fi.Ref.Number == ref2.Number))
 				{
 					fieldOffsetToRemove = k;
@@ -1909,7 +1908,7 @@ namespace Com.DocuSign.DSA.Document
                         m_Reader = new PdfReader(sc, educatedPassword);
                     }
 				}
-				catch (iTextSharp.text.exceptions.BadPasswordException)
+				catch (iTextSharp.text.pdf.BadPasswordException)
 				{
 					throw new DocumentDSAException("OpenForReading: BadPasswordException, probably wrong password");
 				}
@@ -1923,7 +1922,7 @@ namespace Com.DocuSign.DSA.Document
                         this.m_Reader = new PdfReader(sc);
                     }
 				}
-				catch (iTextSharp.text.exceptions.BadPasswordException)
+				catch (iTextSharp.text.pdf.BadPasswordException)
 				{
 					StdLog.SL.Write(LogEventType.Dump, "OpenForReading: BadPasswordException, document encrypted, try to get password using NeedPassword event");
 

@@ -118,14 +118,14 @@ namespace Com.DocuSign.DSA.Document
         internal static PdfLayerImageDataDictionary CreateLayersDictionary(PdfSignatureField sigField, PdfSignatureAttributes attributes, Signer signTool, DateTime sigTime, bool rotated)
         {
             #region LOG
-            LOG(LogEventType.Verbose, "CreateLayersDictionary - Start");
+            LOG(LogEventType.Detail, "CreateLayersDictionary - Start");
             #endregion
 
             #region Visibility
             if (sigField.Template.Visible == false)
             {
                 #region LOG
-                LOG(LogEventType.Verbose, "CreateLayersDictionary - sigField.Visible is false. Bail out");
+                LOG(LogEventType.Detail, "CreateLayersDictionary - sigField.Visible is false. Bail out");
                 #endregion
                 return null;
             }
@@ -140,18 +140,18 @@ namespace Com.DocuSign.DSA.Document
             bool mustHaveImage = (mask & AppearanceMask.GraphicalImage) != 0 || (mask & AppearanceMask.Initials) != 0;
             if (mustHaveImage && !attributes.SignatureAppearance.HasSignatureImage)
             {
-                LOG(LogEventType.Warning, "AppearanceMask said the we should have GraphicalImage but none specified in attributes");
+                LOG(LogEventType.Info, "AppearanceMask said the we should have GraphicalImage but none specified in attributes");
                 mustHaveImage = false;
             }
 
             string signerName = signTool.Certificate.GetNameInfo(X509NameType.SimpleName, false);
-            LOG(LogEventType.Verbose, "Signer Name is: " + signerName);
+            LOG(LogEventType.Detail, "Signer Name is: " + signerName);
             bool mustHaveReason = (mask & AppearanceMask.Reason) != 0;
             if (mustHaveReason)
             {
                 if (string.IsNullOrEmpty(attributes.Reason))
                 {
-                    LOG(LogEventType.Warning, "AppearanceMask said the we should have reason but none specified in attributes");
+                    LOG(LogEventType.Info, "AppearanceMask said the we should have reason but none specified in attributes");
                     mustHaveReason = false;
                 }
                 // else use from attributes
@@ -164,7 +164,7 @@ namespace Com.DocuSign.DSA.Document
                 signerTitle = attributes.Title;
                 if (string.IsNullOrEmpty(signerTitle) && string.IsNullOrEmpty(attributes.Title))
                 {
-                    LOG(LogEventType.Warning, "AppearanceMask said the we should have title but none specified in attributes or template");
+                    LOG(LogEventType.Info, "AppearanceMask said the we should have title but none specified in attributes or template");
                     mustHaveTitle = false;
                 }
             }
@@ -212,13 +212,13 @@ namespace Com.DocuSign.DSA.Document
             // it.
             if (attributes.SignatureAppearance.HasLogoImage == false)
             {
-                LOG(LogEventType.Warning, "Logo should appear by AM but no logo image given");
+                LOG(LogEventType.Info, "Logo should appear by AM but no logo image given");
                 mustHaveNegotiated = false;
             }
 
             if (mustHaveNegotiated)
             {
-                LOG(LogEventType.Verbose, "Showing logo");
+                LOG(LogEventType.Detail, "Showing logo");
                 System.Drawing.Image JacStr = attributes.SignatureAppearance.LogoImage;
 
                 //we want to scale the image to take 99% of the place available
@@ -293,7 +293,7 @@ namespace Com.DocuSign.DSA.Document
             RectangleF stringRect = RectangleF.Empty;
             if (mustHaveImage && !attributes.SignatureAppearance.HasSignatureImage)
             {
-                LOG(LogEventType.Warning, "Graphical signature should appear by AM but no image given");
+                LOG(LogEventType.Info, "Graphical signature should appear by AM but no image given");
                 mustHaveImage = false;
             }
             if (mustHaveImage)
@@ -421,7 +421,7 @@ namespace Com.DocuSign.DSA.Document
                 layers.Add(textMask, new PdfLayerImageData(stringImage, 1.0f / IMAGE_ENLARGEMENT, 1.0f / IMAGE_ENLARGEMENT, stringRect.X, stringRect.Y));
             }
             #region LOG
-            LOG(LogEventType.Verbose, "CreateLayersDictionary - End");
+            LOG(LogEventType.Detail, "CreateLayersDictionary - End");
             #endregion
             return layers;
         }

@@ -54,8 +54,8 @@ namespace Com.DocuSign.DSA.Document
             }
 
             PdfString pdfName = v.GetAsString("Name");
-            // Name is read without byte-order-mark handling, unlike Reason, which decodes UTF-16.
-            m_Name = pdfName == null ? "" : pdfName.ToString();
+            // Name is written as UTF-16 with a byte-order mark, so it is decoded like Reason.
+            m_Name = pdfName == null ? "" : pdfName.RealToString();
 
             PdfString pdfReason = v.GetAsString("Reason");
             if (pdfReason != null)

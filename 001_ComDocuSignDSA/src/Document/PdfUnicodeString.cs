@@ -17,7 +17,7 @@ namespace Com.DocuSign.DSA.Document
         {
             // Encodes the text as UTF-16 big-endian instead of the default PDF string encoding, so
             // non-Latin characters survive.
-            return PdfEncodings.ConvertToBytes(value, "UnicodeBig");
+            return PdfEncodings.ConvertToBytes(Value, "UnicodeBig");
         }
     } // class PdfUnicodeString
 }

@@ -23,6 +23,10 @@ namespace Com.DocuSign.DSA.mobadmin
     };
     public class SYS_PARAM_DATA
     {
+        /// <summary>
+        /// Allocated up front so the nested identifier is never null when the record is marshalled.
+        /// </summary>
+        public BASIC_TECH_ID SysParamTechID = new BASIC_TECH_ID();
         public String Name;
         public String RegName;
         public String Descr;
@@ -34,21 +38,17 @@ namespace Com.DocuSign.DSA.mobadmin
         public int MinValue;
         public int MaxValue;
         public int AllowUpdate;
-        /// <summary>
-        /// Allocated up front so the nested identifier is never null when the record is marshalled.
-        /// </summary>
-        public BASIC_TECH_ID SysParamTechID = new BASIC_TECH_ID();
         public int DisplayMode;
         public int DisplayOrder;
     };
     public class USER_STRUCT
     {
+        public BASIC_TECH_ID TechID = new BASIC_TECH_ID();
         public String GUID;
         public String Name;
         public UInt32 Kind;
         public Int32 rights_mask;
         public UInt32 update_time;
-        public BASIC_TECH_ID TechID = new BASIC_TECH_ID();
     };
     public class SLAVE_REC
     {
@@ -64,24 +64,24 @@ namespace Com.DocuSign.DSA.mobadmin
     /// </summary>
     public class USER_STRUCT_2
     {
+        public BASIC_TECH_ID TechID = new BASIC_TECH_ID();
         public String GUID;
+        public ushort[] name = new ushort[128];
         public int name_len;
+        public ushort[] CN = new ushort[256];
         public int CN_len;
+        public ushort[] mail = new ushort[256];
         public int mail_len;
         public UInt32 Kind;
         public int rights_mask;
         public UInt32 update_time;
-        public BASIC_TECH_ID TechID = new BASIC_TECH_ID();
-        public ushort[] name = new ushort[128];
-        public ushort[] CN = new ushort[256];
-        public ushort[] mail = new ushort[256];
     };
     public class OBJECT_DB_STRUCT
     {
-        public UInt32 store_id;
-        public UInt32 object_id;
         public BASIC_TECH_ID object_tech_id = new BASIC_TECH_ID();
         public BASIC_TECH_ID user_tech_id = new BASIC_TECH_ID();
+        public UInt32 store_id;
+        public UInt32 object_id;
         /// <summary>
         /// Left null until it is assigned, unlike the fixed arrays in the other records; data_len
         /// carries its length separately.
@@ -91,25 +91,25 @@ namespace Com.DocuSign.DSA.mobadmin
     };
     public class SYS_PARAM_DATA_2
     {
-        public String FolderName;
         /// <summary>
         /// Allocated at construction, so a new record always holds an empty nested parameter to
         /// fill in.
         /// </summary>
         public SYS_PARAM_DATA SysParam = new SYS_PARAM_DATA();
+        public String FolderName;
     };
     public class USER_STRUCT_3
     {
+        /// <summary>
+        /// Each user record type gets its own fresh 8-byte TechID when it is constructed.
+        /// </summary>
+        public BASIC_TECH_ID TechID = new BASIC_TECH_ID();
         public int EnrollmentStatus;
         public int EnrollmentReason;
         public int LoginStatus;
         public int Counter1;
         public int Counter2;
         public int Counter3;
-        /// <summary>
-        /// Each user record type gets its own fresh 8-byte TechID when it is constructed.
-        /// </summary>
-        public BASIC_TECH_ID TechID = new BASIC_TECH_ID();
     };
     public class CONSOLE_INFO_PARAM_DATA
     {

@@ -27,10 +27,10 @@ namespace Com.DocuSign.DSA.mobbasic
 
     public class OBJECT_DB_STRUCT
     {
-        public UInt32 store_id;
-        public UInt32 object_id; //unsigned long object_id;
         public BASIC_TECH_ID object_tech_id = new BASIC_TECH_ID(); // BASIC_TECH_ID object_tech_id;
         public BASIC_TECH_ID user_tech_id = new BASIC_TECH_ID();// BASIC_TECH_ID user_tech_id;
+        public UInt32 store_id;
+        public UInt32 object_id; //unsigned long object_id;
         /// <summary>
         /// data_len is kept separately from data, so the two can disagree; readers should not
         /// assume data.Length equals data_len.
@@ -47,9 +47,9 @@ namespace Com.DocuSign.DSA.mobbasic
 
     public class SERVER_INFO
     {
-        public String serial_number; //String serial_number;
         public VERSION firmware = new VERSION(); //VERSION firmware;
         public VERSION hardware= new VERSION(); // VERSION hardware;
+        public String serial_number; //String serial_number;
         public UInt32 time; //unsigned long time;   
     }
 
@@ -64,12 +64,12 @@ namespace Com.DocuSign.DSA.mobbasic
 
     public class USER_GROUP_REC
     {
+        public BASIC_TECH_ID TechID =new BASIC_TECH_ID(); // BASIC_TECH_ID TechID;
         /// <summary>
         /// The native field is 37 characters, which is room for a 36-character GUID string plus its
         /// terminator.
         /// </summary>
         public String GUID; //char GUID[37];
-        public BASIC_TECH_ID TechID =new BASIC_TECH_ID(); // BASIC_TECH_ID TechID;
         public String Name; //char *Name;
         public UInt32 Kind; //unsigned long Kind;
     }

@@ -89,14 +89,14 @@ namespace Com.DocuSign.DSA.mobinstall
         public string computer_AD_location;
         public string base_DN_AD_location;
         public string DC_DN;
+
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (1028))]
+        public OLD_CA_STRUCT CA_info = new OLD_CA_STRUCT();
         /// <summary>
         /// Field order, not name, fixes the native offset, so this name stays as it is.
         /// </summary>
         public uint cluser_ID;
         public uint directory_kind;
-
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (1028))]
-        public OLD_CA_STRUCT CA_info = new OLD_CA_STRUCT();
         public GENERIC_BUFFER_STRUCT generic_buffer_struct =
             new GENERIC_BUFFER_STRUCT();
     };
@@ -114,14 +114,6 @@ namespace Com.DocuSign.DSA.mobinstall
     {
         public string cosign_admin_user_name;
         public string cosign_admin_GUID;
-        /// <summary>
-        /// Must not exceed 512, the inline size of cosign_admin_cred.
-        /// </summary>
-        public uint cosign_admin_cred_len;
-        /// <summary>
-        /// Must not exceed 64, the inline size of cosign_admin_extra_cred.
-        /// </summary>
-        public uint cosign_admin_extra_cred_len;
 
         /// <summary>
         /// The credential is sent as a fixed 512-byte inline block; cosign_admin_cred_len tells the
@@ -130,10 +122,18 @@ namespace Com.DocuSign.DSA.mobinstall
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 512)]
         public byte[] cosign_admin_cred = new byte[512];
         /// <summary>
+        /// Must not exceed 512, the inline size of cosign_admin_cred.
+        /// </summary>
+        public uint cosign_admin_cred_len;
+        /// <summary>
         /// Fixed 64-byte inline block paired with cosign_admin_extra_cred_len.
         /// </summary>
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 64)]
         public byte[] cosign_admin_extra_cred = new byte[64];
+        /// <summary>
+        /// Must not exceed 64, the inline size of cosign_admin_extra_cred.
+        /// </summary>
+        public uint cosign_admin_extra_cred_len;
     }
     ///
     /// End of C# representation of API structures for CO-SIGN admin credentials  
@@ -191,6 +191,11 @@ namespace Com.DocuSign.DSA.mobinstall
         public string computer_AD_location;
         public string base_DN_AD_location;
         public string DC_DN;
+
+        /// <summary>
+        /// Nested objects must be created here, since marshaling a null nested structure fails.
+        /// </summary>
+        public CA_STRUCT CA_info = new CA_STRUCT();
         public uint cluser_ID;
         public uint directory_kind;
         /// <summary>
@@ -198,11 +203,6 @@ namespace Com.DocuSign.DSA.mobinstall
         /// old one.
         /// </summary>
         public uint sub_directory_kind;
-
-        /// <summary>
-        /// Nested objects must be created here, since marshaling a null nested structure fails.
-        /// </summary>
-        public CA_STRUCT CA_info = new CA_STRUCT();
         public COSIGN_ADMIN_STRUCT cosign_admin_struct =
             new COSIGN_ADMIN_STRUCT();
 

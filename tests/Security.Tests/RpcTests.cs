@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Com.DocuSign.DSA.Crypt;
+using Xunit;
+
+namespace Com.DocuSign.DSA.Tests
+{
+    [Collection("Appliance")]
+    public class RpcTests
+    {
+        private readonly ApplianceFixture m_Appliance;
+
+        public RpcTests(ApplianceFixture appliance)
+        {
+            m_Appliance = appliance;
+            appliance.UseAppliance();
+        }
+
+        [Fact]
+        public void SignsAHashThatVerifies()
+        {
+            string user = ApplianceFixture.NewUser("pw1");
+            byte[] document = Encoding.ASCII.GetBytes("document signed over RPC");
+            using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
+            {
+                Signature signature = signer.Sign(SHA256.Create().ComputeHash(document));
+
+                var reader = new PKCS7Reader(signature.GetContents());
+                Assert.Equal(signer.Certificate.Thumbprint, reader.GetCertificates()[0].Thumbprint);
+                Assert.Contains(user, signer.Certificate.Subject);
+                reader.Verify(new MemoryStream(document));
+            }
+        }
+        [Fact]
+        public void ManagesGraphicalSignatureImages()
+        {
+            string user = ApplianceFixture.NewUser("pw1");
+            using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
+            using (var image = new System.Drawing.Bitmap(40, 20))
+            {
+                signer.AddGraphicalSigImage("initials", image);
+                Assert.Contains(signer.GraphicalSigImages, i => i.Name == "initials" && i.Data.Length > 0);
+
+                signer.DeleteGraphicalSigImage("initials");
+                Assert.DoesNotContain(signer.GraphicalSigImages, i => i.Name == "initials");
+            }
+        }
+
+        [Fact]
+        public void ReadsTheCrlAndTheDevice()
+        {
+            string user = ApplianceFixture.NewUser("pw1");
+            using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
+            {
+                var crl = new Org.BouncyCastle.X509.X509CrlParser().ReadCrl(signer.GetCRL());
+                Assert.True(crl.IssuerDN.Equivalent(Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(signer.Certificate).IssuerDN));
+
+                var device = (DSADevice)signer.GetSigningDevice();
+                Assert.InRange(device.ServerTime, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
+                Assert.False(string.IsNullOrEmpty(device.SerialNumber));
+            }
+        }
+
+        [Fact]
+        public void ChangedPasswordIsTheOneThatLogsIn()
+        {
+            string user = ApplianceFixture.NewUser("old-pw");
+
+            Signer.ChangeCredentials(DSAEnum.SignImplementationType.RPC, "", ApplianceFixture.Creds(user, "old-pw"), "new-pw");
+
+            using (ApplianceFixture.Signer(user, "new-pw")) { }
+            Assert.Throws<RpcDSAException>(() => ApplianceFixture.Signer(user, "old-pw"));
+        }
+
+        [Fact]
+        public void AWrongPasswordIsALogonFailure()
+        {
+            string user = ApplianceFixture.NewUser("pw1");
+
+            var ex = Assert.Throws<RpcDSAException>(() => ApplianceFixture.Signer(user, "wrong"));
+            Assert.Equal(DSAException.ExceptionErrorCode.LogonFailed, ex.ErrorCode);
+        }
+
+        [Fact]
+        public void AdministersUsers()
+        {
+            string user = ApplianceFixture.NewUser("pw1");
+            using (UM.UserAdmin admin = UM.UserAdminFactory.Create(DSAEnum.SignImplementationType.RPC, ""))
+            {
+                admin.Login(ApplianceFixture.Creds(ApplianceFixture.Admin, ApplianceFixture.AdminPassword));
+                Assert.Equal("Test " + user, admin.GetUser(user).UserCN);
+
+                admin.UpdateUser(user, "Renamed", "renamed@example.test", DSAEnum.UserRight.NORMAL);
+                UM.User updated = admin.GetUser(user);
+                Assert.Equal("Renamed", updated.UserCN);
+                Assert.Equal("renamed@example.test", updated.UserEmail);
+
+                admin.SetCredentials(user, "set-by-admin");
+                using (ApplianceFixture.Signer(user, "set-by-admin")) { }
+
+                admin.DeleteUser(user);
+                Assert.Throws<RpcDSAException>(() => admin.GetUser(user));
+            }
+        }
+
+        [Fact]
+        public void KeepsExtendedInformation()
+        {
+            string user = ApplianceFixture.NewUser("pw1");
+            using (UM.UserAdmin self = UM.UserAdminFactory.Create(DSAEnum.SignImplementationType.RPC, ""))
+            {
+                self.Login(ApplianceFixture.Creds(user, "pw1"));
+                self.AddUserExtInfo(DSAEnum.UserExtInfoType.USER_SETTINGS, "font=serif");
+                Assert.Equal("font=serif", self.GetUserExtInfo(DSAEnum.UserExtInfoType.USER_SETTINGS));
+
+                self.DeleteUserExtInfo(DSAEnum.UserExtInfoType.USER_SETTINGS);
+                Assert.Throws<RpcDSAException>(() => self.GetUserExtInfo(DSAEnum.UserExtInfoType.USER_SETTINGS));
+            }
+        }
+
+        [Fact]
+        public void FailsOverToAServerThatAnswers()
+        {
+            Settings.Set(Settings.CkitCli + @"\Devices", "Address_1", "unreachable");
+            Settings.Set(Settings.CkitCli + @"\Devices", "Address_2", "cosign");
+            Settings.Set(Settings.CkitCli, "Preferred", "unreachable;");
+            try
+            {
+                string user = ApplianceFixture.NewUser("pw1");
+                using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
+                    Assert.Equal("cosign", ((DSADevice)signer.GetSigningDevice()).IPAddress);
+            }
+            finally
+            {
+                m_Appliance.UseAppliance();
+            }
+        }
+    }
+}
