@@ -1,8 +1,15 @@
 // The library's start: creates a user on the appliance, logs in as that user, signs the SHA-256 of
 // a file and, given a PDF, signs it in a new visible field.
 //
-// Usage: Example --proxy HOST:PORT --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf]
-//   --proxy  the appliance's RPC proxy (written to the client settings, SSLProxy; the server is "cosign")
+// Usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE]
+//                [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp]
+//   --type   the transport (default RPC)
+//   --proxy  RPC: the appliance's RPC proxy (written to the client settings, SSLProxy; the server is "cosign")
+//   --host   REST: the appliance's host name (default localhost)
+//   --native NATIVE: the folder of the native client library pair (the stand-in's stubs/native/bin);
+//            the administrator is passed to it in SAPI_STANDIN_ADMIN and SAPI_STANDIN_ADMIN_PASSWORD
+//   --timestamp  an RFC 3161 time stamp authority (the appliance prints its own) to time-stamp the PKCS#7
+//   --revocation embed the signer's CRL or OCSP response in the PKCS#7
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,21 +28,34 @@ static class Example
         var options = new Dictionary<string, string>();
         for (int i = 0; i + 1 < args.Length; i += 2)
             options[args[i]] = args[i + 1];
-        if (!options.ContainsKey("--proxy") || !options.ContainsKey("--admin") || !options.ContainsKey("--password") || !options.ContainsKey("--file"))
+        if (!options.ContainsKey("--admin") || !options.ContainsKey("--password") || !options.ContainsKey("--file"))
         {
-            Console.Error.WriteLine("usage: Example --proxy HOST:PORT --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf]");
+            Console.Error.WriteLine("usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE] [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp]");
             return 2;
         }
 
-        // The client reads its servers and proxy from the registry (under Mono, ~/.mono/registry).
-        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ARL\CoSign\CkitCli"))
-            key.SetValue("SSLProxy", options["--proxy"]);
-        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ARL\CoSign\CkitCli\Devices"))
-            key.SetValue("Address_1", "cosign");
-
-        DSAAPI.Init("example.log", 3);
-        var type = DSAEnum.SignImplementationType.RPC;
+        var type = (DSAEnum.SignImplementationType)Enum.Parse(typeof(DSAEnum.SignImplementationType), options.ContainsKey("--type") ? options["--type"] : "RPC");
         string connection = "";
+        string nativeFolder = null;
+        if (type == DSAEnum.SignImplementationType.RPC && options.ContainsKey("--proxy"))
+        {
+            // The client reads its servers and proxy from the registry (under Mono, ~/.mono/registry).
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ARL\CoSign\CkitCli"))
+                key.SetValue("SSLProxy", options["--proxy"]);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ARL\CoSign\CkitCli\Devices"))
+                key.SetValue("Address_1", "cosign");
+        }
+        else if (type == DSAEnum.SignImplementationType.REST)
+            connection = "IPAddress=" + (options.ContainsKey("--host") ? options["--host"] : "localhost");
+        else if (type == DSAEnum.SignImplementationType.NATIVE)
+        {
+            nativeFolder = Path.GetFullPath(options["--native"]);
+            connection = "InstallPath=" + nativeFolder;
+            Environment.SetEnvironmentVariable("SAPI_STANDIN_ADMIN", options["--admin"]);
+            Environment.SetEnvironmentVariable("SAPI_STANDIN_ADMIN_PASSWORD", options["--password"]);
+        }
+
+        DSAAPI.Init("example.log", 3, nativeFolder);
 
         string user = "example" + DateTime.UtcNow.ToString("HHmmss");
         string password = "example-pw";
@@ -48,10 +68,23 @@ static class Example
         using (Signer signer = SignerFactory.Create(type, connection))
         {
             signer.Login(new Credentials { User = user, Password = Encoding.Unicode.GetBytes(password) });
+            if (options.ContainsKey("--timestamp") || options.ContainsKey("--revocation"))
+            {
+                string revocation = options.ContainsKey("--revocation") ? options["--revocation"] : "";
+                signer.SetSignatureOptions(new SignatureOptions
+                {
+                    EnableTS = options.ContainsKey("--timestamp"),
+                    TSUrl = options.ContainsKey("--timestamp") ? options["--timestamp"] : null,
+                    EmbedCRLs = revocation == "crl",
+                    EmbedOCSP = revocation == "ocsp" ? DSAEnum.OCSPMode.USER_ONLY : DSAEnum.OCSPMode.NONE
+                });
+            }
             byte[] hash = SHA256.Create().ComputeHash(File.ReadAllBytes(options["--file"]));
             Signature signature = signer.Sign(hash);
             Console.WriteLine("signer: {0}", signer.Certificate.Subject);
             Console.WriteLine("PKCS#7: {0} bytes", signature.GetContents().Length);
+            var reader = new PKCS7Reader(signature.GetContents());
+            Console.WriteLine("time stamp: {0}, CRL: {1}, OCSP: {2}", reader.GetTimeStamp() != null, reader.GetCRL() != null, reader.GetOCSP() != null);
 
             if (options.ContainsKey("--pdf"))
             {

@@ -20,6 +20,9 @@ using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 using Org.BouncyCastle.X509.Extension;
+using Org.BouncyCastle.X509.Store;
+using Org.BouncyCastle.Ocsp;
+using Org.BouncyCastle.Tsp;
 using BcCertificate = Org.BouncyCastle.X509.X509Certificate;
 
 namespace Appliance
@@ -63,6 +66,16 @@ namespace Appliance
         internal BcCertificate CaCertificate;
         internal System.Security.Cryptography.X509Certificates.X509Certificate2 TlsCertificate;
         internal string SerialNumber = "STANDIN0001";
+
+        /// <summary>
+        /// Where the appliance's HTTP service answers: the CRL and OCSP addresses written into the
+        /// certificates it issues are below it.
+        /// </summary>
+        internal string RevocationUrl;
+
+        private readonly HashSet<BigInteger> m_Issued = new HashSet<BigInteger>();
+        private AsymmetricCipherKeyPair m_TsaKey;
+        private BcCertificate m_TsaCertificate;
 
         /// <summary>
         /// The CA's key and certificate are taken from dataDir when there, else made and written
@@ -225,7 +238,17 @@ namespace Appliance
             gen.SetSerialNumber(new BigInteger("77" + new BigInteger(120, m_Random).ToString(16).PadLeft(30, '0'), 16));
             gen.AddExtension(X509Extensions.KeyUsage, true, new KeyUsage(KeyUsage.DigitalSignature | KeyUsage.NonRepudiation));
             gen.AddExtension(X509Extensions.AuthorityKeyIdentifier, false, new AuthorityKeyIdentifierStructure(CaCertificate));
+            if (RevocationUrl != null)
+            {
+                var crlName = new GeneralNames(new GeneralName(GeneralName.UniformResourceIdentifier, RevocationUrl + "crl"));
+                gen.AddExtension(X509Extensions.CrlDistributionPoints, false,
+                    new CrlDistPoint(new[] { new DistributionPoint(new DistributionPointName(crlName), null, null) }));
+                gen.AddExtension(X509Extensions.AuthorityInfoAccess, false,
+                    new AuthorityInformationAccess(new AccessDescription(AccessDescription.IdADOcsp, new GeneralName(GeneralName.UniformResourceIdentifier, RevocationUrl + "ocsp"))));
+            }
             user.Certificate = gen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", CaKey.Private));
+            lock (m_Lock)
+                m_Issued.Add(user.Certificate.SerialNumber);
 
             byte[] der = user.Certificate.GetEncoded();
             byte[] id = SHA1.Create().ComputeHash(((RsaKeyParameters)user.Key.Public).Modulus.ToByteArrayUnsigned());
@@ -240,8 +263,12 @@ namespace Appliance
         /// </summary>
         private static object LibraryRecord(string recordClass, params object[] args)
         {
-            Type type = typeof(Com.DocuSign.DSA.MobSession).Assembly.GetType("Com.DocuSign.DSA.RPC." + recordClass);
-            return type.GetMethod("CreatePKCS11Object", BindingFlags.Static | BindingFlags.Public).Invoke(null, args);
+            return LibraryType(recordClass).GetMethod("CreatePKCS11Object", BindingFlags.Static | BindingFlags.Public).Invoke(null, args);
+        }
+
+        private static Type LibraryType(string recordClass)
+        {
+            return typeof(Com.DocuSign.DSA.MobSession).Assembly.GetType("Com.DocuSign.DSA.RPC." + recordClass);
         }
 
         /// <summary>
@@ -254,6 +281,116 @@ namespace Appliance
             byte[] sig = engine.ProcessBlock(block, 0, block.Length);
             // Left-pad to the key size, as the result of the RSA operation is a number.
             return new byte[user.KeySize - sig.Length].Concat(sig).ToArray();
+        }
+
+        /// <summary>
+        /// The user's graphical images: the data objects, in the client library's data record
+        /// format, named by their UTF-16 object ID.
+        /// </summary>
+        internal Dictionary<string, byte[]> Images(User user)
+        {
+            var images = new Dictionary<string, byte[]>();
+            foreach (StoredObject o in user.Objects.Values.Where(o => o.Data[0] == 0))
+            {
+                object record = Activator.CreateInstance(LibraryType("RPCObjectData"), o.Data);
+                images[ImageName((byte[])Field(record, "m_ObjectID"))] = (byte[])Field(record, "m_ObjectValue");
+            }
+            return images;
+        }
+
+        internal void AddImage(User user, string name, byte[] image)
+        {
+            uint id = user.Objects.Keys.Max() + 1;
+            user.Objects[id] = new StoredObject { Store = StoreId, Data = (byte[])LibraryRecord("RPCObjectData", Encoding.Unicode.GetBytes(name), image) };
+        }
+
+        internal bool DeleteImage(User user, string name)
+        {
+            foreach (var o in user.Objects.Where(o => o.Value.Data[0] == 0).ToList())
+                if (ImageName((byte[])Field(Activator.CreateInstance(LibraryType("RPCObjectData"), o.Value.Data), "m_ObjectID")) == name)
+                    return user.Objects.Remove(o.Key);
+            return false;
+        }
+
+        private static string ImageName(byte[] id)
+        {
+            return Encoding.Unicode.GetString(id).TrimEnd('\0');
+        }
+
+        private static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        /// <summary>
+        /// A PKCS#1 v1.5 signature over the DigestInfo of a hash made with the named algorithm.
+        /// </summary>
+        internal byte[] SignDigest(User user, string hashAlgorithm, byte[] hash)
+        {
+            var digestInfo = new DigestInfo(new AlgorithmIdentifier(DigestUtilities.GetObjectIdentifier(hashAlgorithm), DerNull.Instance), hash);
+            var rsa = new Org.BouncyCastle.Crypto.Encodings.Pkcs1Encoding(new Org.BouncyCastle.Crypto.Engines.RsaEngine());
+            rsa.Init(true, user.Key.Private);
+            byte[] encoded = digestInfo.GetDerEncoded();
+            return rsa.ProcessBlock(encoded, 0, encoded.Length);
+        }
+
+        /// <summary>
+        /// An OCSP response, signed by the CA, on each certificate of the request: good when the
+        /// CA issued it, revoked when its user was deleted, unknown otherwise.
+        /// </summary>
+        internal byte[] Ocsp(OcspReq request)
+        {
+            var gen = new BasicOcspRespGenerator(CaCertificate.GetPublicKey());
+            foreach (Req r in request.GetRequestList())
+                gen.AddResponse(r.GetCertID(), Status(r.GetCertID()));
+            BasicOcspResp basic = gen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", CaKey.Private), new[] { CaCertificate }, DateTime.UtcNow);
+            return new OCSPRespGenerator().Generate(OcspRespStatus.Successful, basic).GetEncoded();
+        }
+
+        /// <summary>
+        /// The OCSP response on one certificate, given whole.
+        /// </summary>
+        internal byte[] Ocsp(byte[] certificate)
+        {
+            var id = new CertificateID(CertificateID.HashSha1, CaCertificate, new X509CertificateParser().ReadCertificate(certificate).SerialNumber);
+            var gen = new OcspReqGenerator();
+            gen.AddRequest(id);
+            return Ocsp(gen.Generate());
+        }
+
+        private CertificateStatus Status(CertificateID id)
+        {
+            lock (m_Lock)
+            {
+                if (!id.MatchesIssuer(CaCertificate) || !m_Issued.Contains(id.SerialNumber))
+                    return new UnknownStatus();
+                if (m_Revoked.Contains(id.SerialNumber))
+                    return new RevokedStatus(DateTime.UtcNow.AddMinutes(-1), CrlReason.CessationOfOperation);
+                return CertificateStatus.Good;
+            }
+        }
+
+        /// <summary>
+        /// An RFC 3161 time stamp response from the appliance's time stamp authority, whose
+        /// certificate the CA issues on first use.
+        /// </summary>
+        internal byte[] TimeStamp(TimeStampRequest request)
+        {
+            lock (m_Lock)
+            {
+                if (m_TsaCertificate == null)
+                {
+                    m_TsaKey = NewKey();
+                    var gen = NewGenerator(CaCertificate.SubjectDN, new X509Name("CN=Signing Appliance Test TSA"), m_TsaKey.Public, 365);
+                    gen.AddExtension(X509Extensions.ExtendedKeyUsage, true, new ExtendedKeyUsage(KeyPurposeID.IdKPTimeStamping));
+                    gen.AddExtension(X509Extensions.AuthorityKeyIdentifier, false, new AuthorityKeyIdentifierStructure(CaCertificate));
+                    m_TsaCertificate = gen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", CaKey.Private));
+                }
+            }
+            var tokenGen = new TimeStampTokenGenerator(m_TsaKey.Private, m_TsaCertificate, Org.BouncyCastle.Cms.CmsSignedGenerator.DigestSha256, "1.2.3.4.1");
+            tokenGen.SetCertificates(X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(new[] { m_TsaCertificate, CaCertificate })));
+            var respGen = new TimeStampResponseGenerator(tokenGen, TspAlgorithms.Allowed);
+            return respGen.Generate(request, new BigInteger(64, m_Random), DateTime.UtcNow).GetEncoded();
         }
 
         internal byte[] Crl()

@@ -49,6 +49,7 @@ namespace Appliance
                 { "mob_object_delete", (s, a, o) => LoggedIn(s, () => s.User.Objects.Remove((uint)a[1]) ? OK : MobLocal.MOB_OBJECT_NOT_FOUND) },
                 { "mob_get_CA_info_init", CaInfoInit },
                 { "mob_get_CA_info_cont", CaInfoCont },
+                { "mob_OCSP_get_by_cert", (s, a, o) => LoggedIn(s, () => { byte[] r = m_Directory.Ocsp((byte[])a[0]); o[2] = r; o[3] = r.Length; return OK; }) },
                 // mobadmin
                 { "mob_get_install_status", (s, a, o) => { o[0] = InstalledSuccessfully; return OK; } },
                 { "mob_get_user_by_GUID_3", UserByGuid },

@@ -46,12 +46,21 @@ namespace Com.DocuSign.DSA.Tests
         }
 
         /// <summary>
-        /// A new user, added by the administrator over RPC.
+        /// The connection string of a transport to the appliance: RPC finds it through the
+        /// settings, REST names the host its HTTPS certificate carries.
         /// </summary>
-        internal static string NewUser(string password)
+        internal static string Connection(DSAEnum.SignImplementationType type)
+        {
+            return type == DSAEnum.SignImplementationType.REST ? "IPAddress=localhost" : "";
+        }
+
+        /// <summary>
+        /// A new user, added by the administrator.
+        /// </summary>
+        internal static string NewUser(string password, DSAEnum.SignImplementationType type = DSAEnum.SignImplementationType.RPC)
         {
             string name = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            using (UM.UserAdmin admin = UM.UserAdminFactory.Create(DSAEnum.SignImplementationType.RPC, ""))
+            using (UM.UserAdmin admin = UM.UserAdminFactory.Create(type, Connection(type)))
             {
                 admin.Login(Creds(Admin, AdminPassword));
                 admin.AddUser(name, "Test " + name, name + "@example.test", password, DSAEnum.UserRight.NORMAL, 0);
@@ -59,9 +68,9 @@ namespace Com.DocuSign.DSA.Tests
             return name;
         }
 
-        internal static Signer Signer(string user, string password)
+        internal static Signer Signer(string user, string password, DSAEnum.SignImplementationType type = DSAEnum.SignImplementationType.RPC)
         {
-            Signer signer = SignerFactory.Create(DSAEnum.SignImplementationType.RPC, "");
+            Signer signer = SignerFactory.Create(type, Connection(type));
             signer.Login(Creds(user, password));
             return signer;
         }

@@ -37,7 +37,7 @@ namespace Com.DocuSign.DSA.Tests
         /// A one-page PDF with a line of text at (72, 700); encrypted with the two passwords, and
         /// with an unsigned signature field "Enc1", when encrypt is set.
         /// </summary>
-        private static MemoryStream WritePdf(string text, bool encrypt = false)
+        internal static MemoryStream WritePdf(string text, bool encrypt = false)
         {
             var output = new MemoryStream();
             var document = new TextDocument(PageSize.A4);
