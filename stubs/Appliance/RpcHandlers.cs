@@ -61,6 +61,11 @@ namespace Appliance
                 { "mob_push_user_write", UserWrite },
                 { "mob_push_user_delete", UserDelete },
                 { "mob_push_update_credential", UpdateCredential },
+                { "mob_push_account_get_by_user_GUID", AccountByUserGuid },
+                // mobinstall
+                { "mob_inst_get_last_error", (s, a, o) => { o[0] = s.LastError; o[1] = ErrorName(s.LastError); return OK; } },
+                // mobinternal
+                { "mob_get_GUID_by_tech_id", GuidByTechId },
             };
         }
 
@@ -351,6 +356,52 @@ namespace Appliance
             if (a[1] == null)
                 return Admin(s, set);
             return m_Directory.CheckPassword(user, (byte[])a[1]) ? set() : MobLocal.MOB_LOGIN_USRPWD_VERIFY_ERROR;
+        }
+
+        /// <summary>
+        /// GUID, ACCOUNT_DIRECTORY_RECORD (out): tech ID, (units, length) for name, address and
+        /// phone, country, (units, length) for domain, organization and unit, key size, logon
+        /// status, packages, flags. The stand-in keeps its users in one account, tech ID 0, with
+        /// none of the names; its key size is that of the user's key, in bits.
+        /// </summary>
+        private int AccountByUserGuid(Session s, object[] a, object[] o)
+        {
+            return LoggedIn(s, () =>
+            {
+                User user = m_Directory.FindByGuid((string)a[0]);
+                if (user == null)
+                    return MobLocal.MOB_USER_NOT_FOUND;
+                if (user != s.User && !s.User.IsAdmin)
+                    return MobLocal.MOB_USER_FAILED_TO_INSERT_NO_PRIV;
+                ushort[] none = RpcCodec.Units("");
+                o[1] = new object[] { new object[] { new byte[8] }, none, 0, none, 0, none, 0, "", none, 0, none, 0, none, 0, (uint)user.KeySize * 8, 0u, 0u, 0u };
+                return OK;
+            });
+        }
+
+        /// <summary>
+        /// The text mob_inst_get_last_error gives with the code of the connection's last failed
+        /// call: the code's MOB_* name, none for 0.
+        /// </summary>
+        private static string ErrorName(int code)
+        {
+            var named = typeof(MobLocal).GetFields().FirstOrDefault(f => f.Name.StartsWith("MOB_") && f.FieldType == typeof(int) && (int)f.GetValue(null) == code);
+            return code == OK || named == null ? "" : named.Name;
+        }
+
+        /// <summary>
+        /// tech ID, GUID (out): the caller's, or anyone's for an administrator.
+        /// </summary>
+        private int GuidByTechId(Session s, object[] a, object[] o)
+        {
+            return LoggedIn(s, () =>
+            {
+                User user = ExtInfoUser(s, a[0]);
+                if (user == null)
+                    return MobLocal.MOB_USER_NOT_FOUND;
+                o[1] = user.Guid;
+                return OK;
+            });
         }
     }
 }
