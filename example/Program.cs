@@ -3,6 +3,7 @@
 //
 // Usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE]
 //                [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp]
+//                [--login sspi]
 //   --type   the transport (default RPC)
 //   --proxy  RPC: the appliance's RPC proxy (written to the client settings, SSLProxy; the server is "cosign")
 //   --host   REST: the appliance's host name (default localhost)
@@ -10,6 +11,8 @@
 //            the administrator is passed to it in SAPI_STANDIN_ADMIN and SAPI_STANDIN_ADMIN_PASSWORD
 //   --timestamp  an RFC 3161 time stamp authority (the appliance prints its own) to time-stamp the PKCS#7
 //   --revocation embed the signer's CRL or OCSP response in the PKCS#7
+//   --login sspi RPC: sign as the current user, logged in with Windows integrated login (SSPI;
+//            under Mono through the stand-in of stubs/sspi), the user created on the appliance first
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,7 +33,7 @@ static class Example
             options[args[i]] = args[i + 1];
         if (!options.ContainsKey("--admin") || !options.ContainsKey("--password") || !options.ContainsKey("--file"))
         {
-            Console.Error.WriteLine("usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE] [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp]");
+            Console.Error.WriteLine("usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE] [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp] [--login sspi]");
             return 2;
         }
 
@@ -57,7 +60,8 @@ static class Example
 
         DSAAPI.Init("example.log", 3, nativeFolder);
 
-        string user = "example" + DateTime.UtcNow.ToString("HHmmss");
+        bool sspi = options.ContainsKey("--login") && options["--login"] == "sspi";
+        string user = sspi ? System.Security.Principal.WindowsIdentity.GetCurrent().Name : "example" + DateTime.UtcNow.ToString("HHmmss");
         string password = "example-pw";
         using (UserAdmin admin = UserAdminFactory.Create(type, connection))
         {
@@ -67,7 +71,9 @@ static class Example
 
         using (Signer signer = SignerFactory.Create(type, connection))
         {
-            signer.Login(new Credentials { User = user, Password = Encoding.Unicode.GetBytes(password) });
+            // Integrated login names no user: the security provider vouches for the current one.
+            signer.Login(sspi ? new Credentials { CredsType = DSAEnum.CredentialsType.KERBEROS }
+                              : new Credentials { User = user, Password = Encoding.Unicode.GetBytes(password) });
             if (options.ContainsKey("--timestamp") || options.ContainsKey("--revocation"))
             {
                 string revocation = options.ContainsKey("--revocation") ? options["--revocation"] : "";

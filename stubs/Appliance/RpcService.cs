@@ -22,6 +22,7 @@ namespace Appliance
         private const byte SSPI = 1, RPC = 2, USRPWD = 3, SSPI_WITH_ADMIN = 6, USRPWD_WITH_ADMIN = 7, SAML = 10, CLEAR_SESSION = 12;
 
         private readonly Directory m_Directory;
+        private readonly SspiLogin m_Sspi;
         private readonly HashSet<string> m_Hosts;
         private readonly Dictionary<string, RpcInterface> m_Interfaces;
         private readonly TcpListener m_Listener;
@@ -33,6 +34,7 @@ namespace Appliance
         internal RpcService(Directory directory, int port, IEnumerable<string> hosts)
         {
             m_Directory = directory;
+            m_Sspi = new SspiLogin(directory);
             m_Hosts = new HashSet<string>(hosts, StringComparer.OrdinalIgnoreCase);
             m_Interfaces = new[] { "mobbasic", "mobadmin", "mobpush", "mobinstall", "mobinternal" }.ToDictionary(n => n, n => new RpcInterface(n));
             m_Listener = new TcpListener(IPAddress.Loopback, port);
@@ -156,6 +158,9 @@ namespace Appliance
                 case USRPWD_WITH_ADMIN:
                     int status = PasswordLogin(session, frame, frame[0] == USRPWD_WITH_ADMIN);
                     return Frame(frame[0], new[] { (byte)(status >> 8), (byte)status });
+                case SSPI:
+                case SSPI_WITH_ADMIN:
+                    return Frame(frame[0], m_Sspi.Answer(session, frame.Skip(HeaderSize).ToArray(), frame[0] == SSPI_WITH_ADMIN));
                 case CLEAR_SESSION:
                     session.User = null;
                     session.Authenticated = false;
