@@ -3,7 +3,7 @@
 //
 // Usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE]
 //                [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp]
-//                [--login sspi]
+//                [--login sspi] [--xml FILE.xml] [--docx FILE.docx]
 //   --type   the transport (default RPC)
 //   --proxy  RPC: the appliance's RPC proxy (written to the client settings, SSLProxy; the server is "cosign")
 //   --host   REST: the appliance's host name (default localhost)
@@ -33,7 +33,7 @@ static class Example
             options[args[i]] = args[i + 1];
         if (!options.ContainsKey("--admin") || !options.ContainsKey("--password") || !options.ContainsKey("--file"))
         {
-            Console.Error.WriteLine("usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE] [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp] [--login sspi]");
+            Console.Error.WriteLine("usage: Example --admin NAME --password PASSWORD --file FILE [--pdf FILE.pdf] [--type RPC|REST|NATIVE] [--proxy HOST:PORT] [--host NAME] [--native DIR] [--timestamp URL] [--revocation crl|ocsp] [--login sspi] [--xml FILE.xml] [--docx FILE.docx]");
             return 2;
         }
 
@@ -105,6 +105,30 @@ static class Example
                     doc.Verify(doc.GetFieldById("Signature1"));
                 }
                 Console.WriteLine("signed PDF: {0}", signedPdf);
+            }
+
+            if (options.ContainsKey("--xml"))
+            {
+                string signedXml = Path.ChangeExtension(options["--xml"], ".signed.xml");
+                File.Copy(options["--xml"], signedXml, true);
+                using (var xml = new Com.DocuSign.DSA.Document.XmlDocument(signedXml))
+                {
+                    xml.Sign(xml.Append(new SignatureFieldTemplate()), signer, null);
+                    xml.Verify();
+                }
+                Console.WriteLine("signed XML: {0}", signedXml);
+            }
+
+            if (options.ContainsKey("--docx"))
+            {
+                string signedDocx = Path.ChangeExtension(options["--docx"], ".signed.docx");
+                File.Copy(options["--docx"], signedDocx, true);
+                using (var office = new OfficeDocument(new FileStream(signedDocx, FileMode.Open, FileAccess.ReadWrite)))
+                    office.Sign(office.Append(new OfficeSignatureFieldTemplate { Rectangle = new System.Drawing.Rectangle(72, 72, 200, 60) }),
+                                signer, new OfficeSignatureAttributes { Reason = "Example" });
+                using (var office = new OfficeDocument(new FileStream(signedDocx, FileMode.Open, FileAccess.ReadWrite)))
+                    office.Verify();
+                Console.WriteLine("signed .docx: {0}", signedDocx);
             }
         }
         return 0;

@@ -180,6 +180,14 @@ namespace Com.DocuSign.DSA.Crypt
         }
 
         /// <summary>
+        /// The credentials Sign passes to the appliance (null until SetSignPassword or the SignPasswordEvent gives them)
+        /// </summary>
+        internal Credentials SignCredentials
+        {
+            get { return m_Credentials; }
+        }
+
+        /// <summary>
         /// Sets the signer's cosign operation trace ID
         /// </summary>
         /// <param name="id"></param>

@@ -6,7 +6,7 @@ using Org.BouncyCastle.Math;
 using System;
 using Com.DocuSign.DSA.Crypt;
 using Com.DocuSign.DSA.XMLSignBase;
-using StdLog;
+using static Com.DocuSign.DSA.StdLog;
 using System.Globalization;
 using ARXMLDigSigs;
 
@@ -69,7 +69,7 @@ namespace Com.DocuSign.DSA.Document
                 throw new DocumentDSAException("OfficeDocument: Append: signature field template cannot be null", DSAException.ExceptionErrorCode.OfficeFieldCreateFailed);
             // Converts the template's AppearanceMask flags into the package's bit values.
             uint xsmlAppMask = OfficeSignatureField.GetAppearanceMask(template.AppearanceMask); 
-            string id = m_XMLPackage.AddSignatureFieldEx((int) template.Page, template.Rectangle.X, template.Rectangle.Y, template.Rectangle.Width, template.Rectangle.Height, true, xsmlAppMask,
+            string id = m_XMLPackage.AddSignatureFieldEx((int) template.Page, template.Rectangle.X, template.Rectangle.Y, template.Rectangle.Width, template.Rectangle.Height, template.Visible, xsmlAppMask,
                 template.DateFormat, template.TimeFormat, (int) template.ExtendedTimeFormat, template.SigningInstructions);
             // A null id from the package means the field was not created.
             if (id == null)

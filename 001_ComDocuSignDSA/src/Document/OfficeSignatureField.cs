@@ -41,8 +41,10 @@ namespace Com.DocuSign.DSA.Document
                     this.Attributes.SignatureAppearance.SignatureImage = GraphicalSignatureImage.ByteArrayToImage(xmlDigSig.ImageByteArray);
                 }
                 X509Certificate2 signingCert = new X509Certificate2(xmlDigSig.CertificateByteArray);
-                // The stored time string is parsed with the current culture.
-                DateTime signingTime = DateTime.Parse(xmlDigSig.SignatureTimeStr); 
+                // The stored time string is parsed in the invariant culture and the format Sign wrote
+                // it in: the field's date and time formats, or the fixed pattern of an invisible field.
+                string timeFormat = xmlDigSig.Visible ? string.Format("{0} {1}{2}", xmlDigSig.DateFormat, xmlDigSig.TimeFormat, xmlDigSig.ExtTimeFormat == 1 ? " zzz" : "") : "dd/MM/yy H:mm:ss zzz";
+                DateTime signingTime = DateTime.ParseExact(xmlDigSig.SignatureTimeStr, timeFormat, System.Globalization.CultureInfo.InvariantCulture);
                 // A signature rebuilt from the document carries only the certificate and the time.
                 // No signature bytes are read back.
                 this.Signature = new PKCS1Signature(null, signingCert, signingTime);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Com.DocuSign.DSA.Crypt;
-using Com.DocuSign.DSA.DSAProvider;
-using Com.DocuSign.DSA.Imports;
 using Com.DocuSign.DSA.XMLSignBase;
 using Org.BouncyCastle.Math;
 using System.Globalization;
@@ -36,7 +34,7 @@ namespace Com.DocuSign.DSA.Document
             StdLog.SL.Write(LogEventType.Dump, "XmlDocument: Sign - Start");
             if (signTool == null)
             {
-                throw new DocumentDSAException("OfficeDocument: Sign: Signer parameter cannot be null",
+                throw new DocumentDSAException("XmlDocument: Sign: Signer parameter cannot be null",
                                                DSAException.ExceptionErrorCode.InvalidParam);
             }
 
@@ -136,6 +134,31 @@ namespace Com.DocuSign.DSA.Document
                             string.Format("XmlDocument: Verify - End with status-{0}", certStatus.ToString()));
         }
 
+        /// <summary>
+        /// An XML document has one field, the whole-document signature, with the Id "" that GetFields
+        /// gives it: nothing is added to the file, and the field is unsigned until Sign.
+        /// </summary>
+        public override XmlSignatureField Append(SignatureFieldTemplate template)
+        {
+            return new XmlSignatureField("");
+        }
+
+        /// <summary>
+        /// The field lives only while the document is signed: unsigning removes it.
+        /// </summary>
+        public override void Unsign(XmlSignatureField sigField)
+        {
+            Remove(sigField);
+        }
+
+        /// <summary>
+        /// The signed field with this Id (""), or null.
+        /// </summary>
+        public override XmlSignatureField GetFieldById(string id)
+        {
+            return GetFields().Find(f => f.Id == id);
+        }
+
         public override void Dispose()
         {
             if (m_ShouldDispose)
@@ -186,7 +209,7 @@ namespace Com.DocuSign.DSA.Document
             switch (certStatus)
             {
                 case 0x00000020:
-                    status = X509ChainStatusFlags.PartialChain;
+                    status = X509ChainStatusFlags.UntrustedRoot;
                     break;
                 case 0x00000008:
                     status = X509ChainStatusFlags.CtlNotSignatureValid;

@@ -1,7 +1,6 @@
 using System;
 using Com.DocuSign.DSA.Crypt;
 using System.Security.Cryptography.X509Certificates;
-using Com.DocuSign.DSA.DSAProvider;
 
 namespace Com.DocuSign.DSA.Document
 {
