@@ -85,11 +85,13 @@ static class Example
                     EmbedOCSP = revocation == "ocsp" ? DSAEnum.OCSPMode.USER_ONLY : DSAEnum.OCSPMode.NONE
                 });
             }
-            byte[] hash = SHA256.Create().ComputeHash(File.ReadAllBytes(options["--file"]));
-            Signature signature = signer.Sign(hash);
+            byte[] content = File.ReadAllBytes(options["--file"]);
+            Signature signature = signer.Sign(SHA256.Create().ComputeHash(content));
             Console.WriteLine("signer: {0}", signer.Certificate.Subject);
             Console.WriteLine("PKCS#7: {0} bytes", signature.GetContents().Length);
             var reader = new PKCS7Reader(signature.GetContents());
+            reader.Verify(new MemoryStream(content));
+            Console.WriteLine("verified over {0}", options["--file"]);
             Console.WriteLine("time stamp: {0}, CRL: {1}, OCSP: {2}", reader.GetTimeStamp() != null, reader.GetCRL() != null, reader.GetOCSP() != null);
 
             if (options.ContainsKey("--pdf"))

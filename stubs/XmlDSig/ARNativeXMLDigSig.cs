@@ -45,15 +45,9 @@ namespace ARNativeXMLDSIG
                              uint hashFlag, byte[] xml, object reserved, byte[] certDer)
         {
             output = null;
-            XmlDocument document;
-            try
-            {
-                document = SignerSignature.Load(xml);
-            }
-            catch (XmlException)
-            {
+            XmlDocument document = TryLoad(xml);
+            if (document == null)
                 return NotXml;
-            }
             if (Find(document) != null)
                 return AlreadySigned;
             string signatureMethod, digestMethod;
@@ -86,15 +80,9 @@ namespace ARNativeXMLDSIG
         public uint RemoveSignature(byte[] xml, out byte[] output)
         {
             output = null;
-            XmlDocument document;
-            try
-            {
-                document = SignerSignature.Load(xml);
-            }
-            catch (XmlException)
-            {
+            XmlDocument document = TryLoad(xml);
+            if (document == null)
                 return NotXml;
-            }
             XmlElement signature = Find(document);
             if (signature == null)
                 return NotSigned;
@@ -109,15 +97,9 @@ namespace ARNativeXMLDSIG
         /// </summary>
         public uint VerifyFile(byte[] xml, int flags, ref int certsVerified, ref int certStatus, string storePath)
         {
-            XmlDocument document;
-            try
-            {
-                document = SignerSignature.Load(xml);
-            }
-            catch (XmlException)
-            {
+            XmlDocument document = TryLoad(xml);
+            if (document == null)
                 return NotXml;
-            }
             XmlElement signature = Find(document);
             if (signature == null)
                 return NotSigned;
@@ -141,15 +123,9 @@ namespace ARNativeXMLDSIG
             isValid = false;
             fileTime = 0;
             sigId = null;
-            XmlDocument document;
-            try
-            {
-                document = SignerSignature.Load(xml);
-            }
-            catch (XmlException)
-            {
+            XmlDocument document = TryLoad(xml);
+            if (document == null)
                 return NotXml;
-            }
             XmlElement signature = Find(document);
             if (signature == null)
                 return 0;
@@ -185,6 +161,18 @@ namespace ARNativeXMLDSIG
                 if (node.LocalName == "Signature" && node.NamespaceURI == SignedXml.XmlDsigNamespaceUrl)
                     return (XmlElement)node;
             return null;
+        }
+
+        private static XmlDocument TryLoad(byte[] xml)
+        {
+            try
+            {
+                return SignerSignature.Load(xml);
+            }
+            catch (XmlException)
+            {
+                return null;
+            }
         }
     }
 }
