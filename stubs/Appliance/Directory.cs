@@ -289,13 +289,7 @@ namespace Appliance
         /// </summary>
         internal Dictionary<string, byte[]> Images(User user)
         {
-            var images = new Dictionary<string, byte[]>();
-            foreach (StoredObject o in user.Objects.Values.Where(o => o.Data[0] == 0))
-            {
-                object record = Activator.CreateInstance(LibraryType("RPCObjectData"), o.Data);
-                images[ImageName((byte[])Field(record, "m_ObjectID"))] = (byte[])Field(record, "m_ObjectValue");
-            }
-            return images;
+            return ImageRecords(user).ToDictionary(r => ImageName((byte[])Field(r.Value, "m_ObjectID")), r => (byte[])Field(r.Value, "m_ObjectValue"));
         }
 
         internal void AddImage(User user, string name, byte[] image)
@@ -306,10 +300,19 @@ namespace Appliance
 
         internal bool DeleteImage(User user, string name)
         {
-            foreach (var o in user.Objects.Where(o => o.Value.Data[0] == 0).ToList())
-                if (ImageName((byte[])Field(Activator.CreateInstance(LibraryType("RPCObjectData"), o.Value.Data), "m_ObjectID")) == name)
-                    return user.Objects.Remove(o.Key);
+            foreach (var r in ImageRecords(user).ToList())
+                if (ImageName((byte[])Field(r.Value, "m_ObjectID")) == name)
+                    return user.Objects.Remove(r.Key);
             return false;
+        }
+
+        /// <summary>
+        /// The user's data objects by object ID, each read by the library's data record class.
+        /// </summary>
+        private static IEnumerable<KeyValuePair<uint, object>> ImageRecords(User user)
+        {
+            return user.Objects.Where(o => o.Value.Data[0] == 0)
+                .Select(o => new KeyValuePair<uint, object>(o.Key, Activator.CreateInstance(LibraryType("RPCObjectData"), o.Value.Data)));
         }
 
         private static string ImageName(byte[] id)

@@ -13,37 +13,20 @@ using System.Net.Sockets;
 using System.Runtime.Serialization.Json;
 using System.Security.Authentication;
 using System.Text;
-using System.Threading;
 using Com.DocuSign.DSA;
 using Com.DocuSign.DSA.REST;
 
 namespace Appliance
 {
-    internal class RestService
+    internal class RestService : TcpService
     {
         private const string Base = "/sapiws/";
         private readonly Directory m_Directory;
-        private readonly TcpListener m_Listener;
 
         internal RestService(Directory directory, int port)
+            : base("rest", port)
         {
             m_Directory = directory;
-            m_Listener = new TcpListener(IPAddress.Loopback, port);
-        }
-
-        internal int Port { get { return ((IPEndPoint)m_Listener.LocalEndpoint).Port; } }
-
-        internal void Start()
-        {
-            m_Listener.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    TcpClient client = m_Listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }) { IsBackground = true }.Start();
         }
 
         private class Request
@@ -51,44 +34,27 @@ namespace Appliance
             internal string Method, Path, Authorization, Body;
         }
 
-        private void Serve(TcpClient client)
+        protected override void Serve(NetworkStream stream)
         {
-            try
+            using (var tls = new SslStream(stream, false))
             {
-                using (client)
-                using (var tls = new SslStream(client.GetStream(), false))
-                {
-                    tls.AuthenticateAsServer(m_Directory.TlsCertificate, false, SslProtocols.Tls12, false);
-                    Request request = Read(tls);
-                    int status;
-                    string body = Answer(request, out status);
-                    byte[] bytes = Encoding.UTF8.GetBytes(body);
-                    byte[] head = Encoding.ASCII.GetBytes(string.Format(
-                        "HTTP/1.1 {0} {1}\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: {2}\r\nConnection: close\r\n\r\n",
-                        status, status == 200 ? "OK" : "Error", bytes.Length));
-                    tls.Write(head, 0, head.Length);
-                    tls.Write(bytes, 0, bytes.Length);
-                    tls.Flush();
-                }
-            }
-            catch (Exception ex)
-            {
-                if (!(ex is IOException))
-                    Console.Error.WriteLine("rest: " + ex);
+                tls.AuthenticateAsServer(m_Directory.TlsCertificate, false, SslProtocols.Tls12, false);
+                Request request = Read(tls);
+                int status;
+                string body = Answer(request, out status);
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                byte[] head = Encoding.ASCII.GetBytes(string.Format(
+                    "HTTP/1.1 {0} {1}\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: {2}\r\nConnection: close\r\n\r\n",
+                    status, status == 200 ? "OK" : "Error", bytes.Length));
+                tls.Write(head, 0, head.Length);
+                tls.Write(bytes, 0, bytes.Length);
+                tls.Flush();
             }
         }
 
         private static Request Read(Stream s)
         {
-            var head = new StringBuilder();
-            while (!head.ToString().EndsWith("\r\n\r\n"))
-            {
-                int b = s.ReadByte();
-                if (b < 0)
-                    throw new IOException("request cut short");
-                head.Append((char)b);
-            }
-            string[] lines = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = ReadHead(s).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             var headers = lines.Skip(1).Select(l => l.Split(new[] { ':' }, 2)).ToDictionary(h => h[0].Trim(), h => h[1].Trim(), StringComparer.OrdinalIgnoreCase);
             string length;
             byte[] body = new byte[headers.TryGetValue("Content-Length", out length) ? int.Parse(length) : 0];

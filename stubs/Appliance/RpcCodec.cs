@@ -18,6 +18,7 @@ namespace Appliance
         internal readonly string Name;
         internal readonly STRDESCR[] Structures;
         internal readonly FDESCR[] Functions;
+        internal readonly RpcCodec Codec;
 
         internal RpcInterface(string name)
         {
@@ -26,6 +27,7 @@ namespace Appliance
             const BindingFlags all = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
             Structures = (STRDESCR[])rpc.GetField("structures", all).GetValue(null);
             Functions = (FDESCR[])rpc.GetField("functions", all).GetValue(null);
+            Codec = new RpcCodec(Structures);
         }
     }
 

@@ -10,13 +10,12 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Text;
-using System.Threading;
 using Com.DocuSign.DSA;
 using Com.DocuSign.DSA.Rpc;
 
 namespace Appliance
 {
-    internal class RpcService
+    internal class RpcService : TcpService
     {
         private const int HeaderSize = 40;
         private const byte SSPI = 1, RPC = 2, USRPWD = 3, SSPI_WITH_ADMIN = 6, USRPWD_WITH_ADMIN = 7, SAML = 10, CLEAR_SESSION = 12;
@@ -25,68 +24,40 @@ namespace Appliance
         private readonly SspiLogin m_Sspi;
         private readonly HashSet<string> m_Hosts;
         private readonly Dictionary<string, RpcInterface> m_Interfaces;
-        private readonly TcpListener m_Listener;
 
         /// <summary>
         /// Serves the proxy port; CONNECT requests for hosts other than those named are refused,
         /// as a proxy refuses hosts it cannot reach.
         /// </summary>
         internal RpcService(Directory directory, int port, IEnumerable<string> hosts)
+            : base("rpc", port)
         {
             m_Directory = directory;
             m_Sspi = new SspiLogin(directory);
             m_Hosts = new HashSet<string>(hosts, StringComparer.OrdinalIgnoreCase);
             m_Interfaces = new[] { "mobbasic", "mobadmin", "mobpush", "mobinstall", "mobinternal" }.ToDictionary(n => n, n => new RpcInterface(n));
-            m_Listener = new TcpListener(IPAddress.Loopback, port);
         }
 
-        internal int Port { get { return ((IPEndPoint)m_Listener.LocalEndpoint).Port; } }
-
-        internal void Start()
+        protected override void Serve(NetworkStream net)
         {
-            m_Listener.Start();
-            new Thread(() =>
+            string host = ReadConnect(net);
+            if (!m_Hosts.Contains(host))
             {
-                while (true)
-                {
-                    TcpClient client = m_Listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        private void Serve(TcpClient client)
-        {
-            try
-            {
-                using (client)
-                {
-                    NetworkStream net = client.GetStream();
-                    string host = ReadConnect(net);
-                    if (!m_Hosts.Contains(host))
-                    {
-                        Send(net, "HTTP/1.0 502 Bad Gateway\r\n\r\n");
-                        return;
-                    }
-                    Send(net, "HTTP/1.0 200 Connection established\r\n\r\n");
-                    using (var tls = new SslStream(net, false))
-                    {
-                        tls.AuthenticateAsServer(m_Directory.TlsCertificate, false, SslProtocols.Tls12, false);
-                        var session = new Session();
-                        byte[] frame;
-                        while ((frame = ReadFrame(tls)) != null)
-                        {
-                            byte[] reply = Answer(session, frame);
-                            tls.Write(reply, 0, reply.Length);
-                            tls.Flush();
-                        }
-                    }
-                }
+                Send(net, "HTTP/1.0 502 Bad Gateway\r\n\r\n");
+                return;
             }
-            catch (Exception ex)
+            Send(net, "HTTP/1.0 200 Connection established\r\n\r\n");
+            using (var tls = new SslStream(net, false))
             {
-                if (!(ex is IOException))
-                    Console.Error.WriteLine("rpc: " + ex);
+                tls.AuthenticateAsServer(m_Directory.TlsCertificate, false, SslProtocols.Tls12, false);
+                var session = new Session();
+                byte[] frame;
+                while ((frame = ReadFrame(tls)) != null)
+                {
+                    byte[] reply = Answer(session, frame);
+                    tls.Write(reply, 0, reply.Length);
+                    tls.Flush();
+                }
             }
         }
 
@@ -95,15 +66,7 @@ namespace Appliance
         /// </summary>
         private static string ReadConnect(Stream s)
         {
-            var text = new StringBuilder();
-            while (!text.ToString().EndsWith("\r\n\r\n"))
-            {
-                int b = s.ReadByte();
-                if (b < 0)
-                    throw new IOException("connection closed before CONNECT");
-                text.Append((char)b);
-            }
-            string target = text.ToString().Split(' ')[1];
+            string target = ReadHead(s).Split(' ')[1];
             return target.Substring(0, target.LastIndexOf(':'));
         }
 
@@ -213,8 +176,7 @@ namespace Appliance
             RpcInterface rpc = m_Interfaces[dll];
             FDESCR function = rpc.Functions.First(f => f.fun_id == funId);
             STRDESCR str = rpc.Structures[function.strindx];
-            var codec = new RpcCodec(rpc.Structures);
-            object[] args = codec.Decode(str, function.direc, r);
+            object[] args = rpc.Codec.Decode(str, function.direc, r);
             object[] outs = (object[])args.Clone();
 
             int status;
@@ -231,7 +193,7 @@ namespace Appliance
             w.Write((ushort)status);
             w.Write((ushort)(status == MobLocal.MOB_OK ? 0 : 1));
             if (status == MobLocal.MOB_OK)
-                codec.Encode(str, function.direc, outs, args, w);
+                rpc.Codec.Encode(str, function.direc, outs, args, w);
             return body.ToArray();
         }
 

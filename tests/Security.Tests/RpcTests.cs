@@ -8,6 +8,10 @@ using Xunit;
 
 namespace Com.DocuSign.DSA.Tests
 {
+    /// <summary>
+    /// Jobs 2 to 6 and 12 against the stand-in appliance: over RPC, and over REST where a test
+    /// takes the transport.
+    /// </summary>
     [Collection("Appliance")]
     public class RpcTests
     {
@@ -19,12 +23,22 @@ namespace Com.DocuSign.DSA.Tests
             appliance.UseAppliance();
         }
 
-        [Fact]
-        public void SignsAHashThatVerifies()
+        /// <summary>
+        /// The transports that reach the appliance, with the exception each fails with.
+        /// </summary>
+        public static readonly object[][] Transports =
         {
-            string user = ApplianceFixture.NewUser("pw1");
-            byte[] document = Encoding.ASCII.GetBytes("document signed over RPC");
-            using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
+            new object[] { DSAEnum.SignImplementationType.RPC, typeof(RpcDSAException) },
+            new object[] { DSAEnum.SignImplementationType.REST, typeof(RestDSAException) },
+        };
+
+        [Theory]
+        [MemberData(nameof(Transports))]
+        public void SignsAHashThatVerifies(DSAEnum.SignImplementationType type, Type failure)
+        {
+            string user = ApplianceFixture.NewUser("pw1", type);
+            byte[] document = Encoding.ASCII.GetBytes("document signed over " + type);
+            using (Signer signer = ApplianceFixture.Signer(user, "pw1", type))
             {
                 Signature signature = signer.Sign(SHA256.Create().ComputeHash(document));
 
@@ -34,11 +48,13 @@ namespace Com.DocuSign.DSA.Tests
                 reader.Verify(new MemoryStream(document));
             }
         }
-        [Fact]
-        public void ManagesGraphicalSignatureImages()
+
+        [Theory]
+        [MemberData(nameof(Transports))]
+        public void ManagesGraphicalSignatureImages(DSAEnum.SignImplementationType type, Type failure)
         {
-            string user = ApplianceFixture.NewUser("pw1");
-            using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
+            string user = ApplianceFixture.NewUser("pw1", type);
+            using (Signer signer = ApplianceFixture.Signer(user, "pw1", type))
             using (var image = new System.Drawing.Bitmap(40, 20))
             {
                 signer.AddGraphicalSigImage("initials", image);
@@ -46,6 +62,51 @@ namespace Com.DocuSign.DSA.Tests
 
                 signer.DeleteGraphicalSigImage("initials");
                 Assert.DoesNotContain(signer.GraphicalSigImages, i => i.Name == "initials");
+            }
+        }
+
+        [Theory]
+        [MemberData(nameof(Transports))]
+        public void ChangedPasswordIsTheOneThatLogsIn(DSAEnum.SignImplementationType type, Type failure)
+        {
+            string user = ApplianceFixture.NewUser("old-pw", type);
+
+            Signer.ChangeCredentials(type, ApplianceFixture.Connection(type), ApplianceFixture.Creds(user, "old-pw"), "new-pw");
+
+            using (ApplianceFixture.Signer(user, "new-pw", type)) { }
+            Assert.Throws(failure, () => ApplianceFixture.Signer(user, "old-pw", type));
+        }
+
+        [Theory]
+        [MemberData(nameof(Transports))]
+        public void AWrongPasswordIsALogonFailure(DSAEnum.SignImplementationType type, Type failure)
+        {
+            string user = ApplianceFixture.NewUser("pw1", type);
+
+            var ex = (DSAException)Assert.Throws(failure, () => ApplianceFixture.Signer(user, "wrong", type));
+            Assert.Equal(DSAException.ExceptionErrorCode.LogonFailed, ex.ErrorCode);
+        }
+
+        [Theory]
+        [MemberData(nameof(Transports))]
+        public void AdministersUsers(DSAEnum.SignImplementationType type, Type failure)
+        {
+            string user = ApplianceFixture.NewUser("pw1", type);
+            using (UM.UserAdmin admin = UM.UserAdminFactory.Create(type, ApplianceFixture.Connection(type)))
+            {
+                admin.Login(ApplianceFixture.Creds(ApplianceFixture.Admin, ApplianceFixture.AdminPassword));
+                Assert.Equal("Test " + user, admin.GetUser(user).UserCN);
+
+                admin.UpdateUser(user, "Renamed", "renamed@example.test", DSAEnum.UserRight.NORMAL);
+                UM.User updated = admin.GetUser(user);
+                Assert.Equal("Renamed", updated.UserCN);
+                Assert.Equal("renamed@example.test", updated.UserEmail);
+
+                admin.SetCredentials(user, "set-by-admin");
+                using (ApplianceFixture.Signer(user, "set-by-admin", type)) { }
+
+                admin.DeleteUser(user);
+                Assert.Throws(failure, () => admin.GetUser(user));
             }
         }
 
@@ -61,48 +122,6 @@ namespace Com.DocuSign.DSA.Tests
                 var device = (DSADevice)signer.GetSigningDevice();
                 Assert.InRange(device.ServerTime, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
                 Assert.False(string.IsNullOrEmpty(device.SerialNumber));
-            }
-        }
-
-        [Fact]
-        public void ChangedPasswordIsTheOneThatLogsIn()
-        {
-            string user = ApplianceFixture.NewUser("old-pw");
-
-            Signer.ChangeCredentials(DSAEnum.SignImplementationType.RPC, "", ApplianceFixture.Creds(user, "old-pw"), "new-pw");
-
-            using (ApplianceFixture.Signer(user, "new-pw")) { }
-            Assert.Throws<RpcDSAException>(() => ApplianceFixture.Signer(user, "old-pw"));
-        }
-
-        [Fact]
-        public void AWrongPasswordIsALogonFailure()
-        {
-            string user = ApplianceFixture.NewUser("pw1");
-
-            var ex = Assert.Throws<RpcDSAException>(() => ApplianceFixture.Signer(user, "wrong"));
-            Assert.Equal(DSAException.ExceptionErrorCode.LogonFailed, ex.ErrorCode);
-        }
-
-        [Fact]
-        public void AdministersUsers()
-        {
-            string user = ApplianceFixture.NewUser("pw1");
-            using (UM.UserAdmin admin = UM.UserAdminFactory.Create(DSAEnum.SignImplementationType.RPC, ""))
-            {
-                admin.Login(ApplianceFixture.Creds(ApplianceFixture.Admin, ApplianceFixture.AdminPassword));
-                Assert.Equal("Test " + user, admin.GetUser(user).UserCN);
-
-                admin.UpdateUser(user, "Renamed", "renamed@example.test", DSAEnum.UserRight.NORMAL);
-                UM.User updated = admin.GetUser(user);
-                Assert.Equal("Renamed", updated.UserCN);
-                Assert.Equal("renamed@example.test", updated.UserEmail);
-
-                admin.SetCredentials(user, "set-by-admin");
-                using (ApplianceFixture.Signer(user, "set-by-admin")) { }
-
-                admin.DeleteUser(user);
-                Assert.Throws<RpcDSAException>(() => admin.GetUser(user));
             }
         }
 
