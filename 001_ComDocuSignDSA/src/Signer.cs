@@ -257,7 +257,7 @@ namespace Com.DocuSign.DSA.Crypt
         /// Selects a certificate with which to sign. 
         /// </summary>
         /// <param name="certificate">certificate to sign with</param>
-        public void SelectCertificate(X509Certificate2 certificate)
+        public virtual void SelectCertificate(X509Certificate2 certificate)
         {
             try
             {

@@ -680,7 +680,7 @@ namespace Com.DocuSign.DSA
             {
                 StdLog.SL.Write(LogEventType.Info,
                                 string.Format("MobSession::Connect: server {0} is inactive, active({1}) last_conn_fail({2})",
-                                                m_MobServerInfo.Address, m_MobServerInfo.Active, s_ConnFailInfo.GetLastConnFail(m_MobServerInfo.Address).ToString()));
+                                                address, m_MobServerInfo.Active, s_ConnFailInfo.GetLastConnFail(address).ToString()));
                 rc = MobLocal.MOB_FAILED_TO_FIND_SERVER;
             }
             

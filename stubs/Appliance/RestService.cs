@@ -275,6 +275,11 @@ namespace Appliance
             {
                 case "POST":
                     var add = FromJson<AddUserRequest>(request.Body);
+                    if (string.IsNullOrEmpty(add.LoginName))
+                    {
+                        error = Error(MobLocal.MOB_INVALID_PARAMETER, "no login name");
+                        return null;
+                    }
                     user = m_Directory.Add(add.LoginName, add.commonName, add.Email, Convert.FromBase64String(add.Password), (uint)add.Rights);
                     if (user == null)
                         error = Error(MobLocal.MOB_USER_ALREADY_EXIST, "the user exists");

@@ -345,6 +345,9 @@ int SAPILGraphicSigImageInfoCreate(void *handle, void **img, const uint16_t *nam
         return rc;
     if (!img || !format || !data || !dataLen || !width || !height || !type)
         return ERR_BAD_PARAM;
+    for (i = s->user->images; i; i = i->next)
+        if (name && standin_weq(i->name, name))
+            return ERR_EXISTS;
     if (!(i = calloc(1, sizeof *i)))
         return ERR_NO_MEMORY;
     if ((rc = standin_wcopy(i->name, name)) || (rc = standin_set(&i->data, data, *dataLen))) {
@@ -393,7 +396,7 @@ int SAPILGetTokenInfo(void *handle, char *serverId, uint32_t *firmwareMajor, uin
         return ERR_BAD_HANDLE;
     if (!serverId || !serialNumber)
         return ERR_BAD_PARAM;
-    strcpy(serverId, s->token[0] ? s->token : "localhost");
+    snprintf(serverId, NAME_MAX_CHARS, "%s", s->token[0] ? s->token : "localhost");
     for (i = 0; keyId && i < 6 && i < keyId->length; i++)
         sprintf(serial + 2 * i, "%02X", keyId->data[i]);
     memcpy(serialNumber, serial, strlen(serial));

@@ -59,6 +59,19 @@ namespace Com.DocuSign.DSA.Tests
         }
 
         [Fact]
+        public void HashToolResetStartsTheDigestOver()
+        {
+            byte[] first = { 1, 2, 3 }, second = { 4, 5 };
+            var tool = new HashTool();
+
+            tool.Update(new MemoryStream(first), 0, first.Length);
+            tool.Reset();
+            tool.Update(new MemoryStream(second), 0, second.Length);
+
+            Assert.Equal(SHA256.Create().ComputeHash(second), tool.End());
+        }
+
+        [Fact]
         public void SignatureWriterFactoryChoosesTheWriterByTheSignatureType()
         {
             X509Certificate2 cert = TestCertificates.SelfSigned("Writer Test");

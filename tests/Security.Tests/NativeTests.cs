@@ -129,6 +129,7 @@ namespace Com.DocuSign.DSA.Tests
             using (var bitmap = new Bitmap(60, 20))
             {
                 signer.AddGraphicalSigImage("initials", bitmap);
+                Assert.ThrowsAny<DSAException>(() => signer.AddGraphicalSigImage("initials", bitmap));
                 GraphicalSignatureImage image = signer.GraphicalSigImages.Single(i => i.Source == GraphicalSigImgSrc.Server);
                 Assert.Equal("initials", image.Name);
                 Assert.Equal(60, GraphicalSignatureImage.ByteArrayToImage(image.Data).Width);
@@ -154,6 +155,13 @@ namespace Com.DocuSign.DSA.Tests
                 SingleResp status = ((BasicOcspResp)new OcspResp(signer.GetOCSP()).GetResponseObject()).Responses.Single();
                 Assert.Equal(certificate.SerialNumber, status.GetCertID().SerialNumber);
                 Assert.Null(status.GetCertStatus());
+            }
+
+            const string longName = "signing-appliance-01.example.test";
+            using (Signer named = SignerFactory.Create(SignImplementationType.NATIVE, NativeFixture.Connection + ";IPAddress=" + longName))
+            {
+                named.Login(NativeFixture.Creds(user, "revocation-pw"));
+                Assert.Equal(longName, ((DSADevice)named.GetSigningDevice()).IPAddress);
             }
         }
 

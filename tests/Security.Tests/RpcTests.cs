@@ -51,6 +51,21 @@ namespace Com.DocuSign.DSA.Tests
 
         [Theory]
         [MemberData(nameof(Transports))]
+        public void OptionsSetAfterASignatureApplyToTheNext(DSAEnum.SignImplementationType type, Type failure)
+        {
+            string user = ApplianceFixture.NewUser("pw1", type);
+            byte[] hash = SHA256.Create().ComputeHash(Encoding.ASCII.GetBytes("signed twice"));
+            using (Signer signer = ApplianceFixture.Signer(user, "pw1", type))
+            {
+                Assert.Null(new PKCS7Reader(signer.Sign(hash).GetContents()).GetTimeStamp());
+
+                signer.SetSignatureOptions(new SignatureOptions { EnableTS = true, TSUrl = m_Appliance.StandIn.TsaUrl });
+                Assert.NotNull(new PKCS7Reader(signer.Sign(hash).GetContents()).GetTimeStamp());
+            }
+        }
+
+        [Theory]
+        [MemberData(nameof(Transports))]
         public void ManagesGraphicalSignatureImages(DSAEnum.SignImplementationType type, Type failure)
         {
             string user = ApplianceFixture.NewUser("pw1", type);
@@ -96,6 +111,7 @@ namespace Com.DocuSign.DSA.Tests
             {
                 admin.Login(ApplianceFixture.Creds(ApplianceFixture.Admin, ApplianceFixture.AdminPassword));
                 Assert.Equal("Test " + user, admin.GetUser(user).UserCN);
+                Assert.Throws(failure, () => admin.AddUser("", "No Name", "none@example.test", "pw1", DSAEnum.UserRight.NORMAL, 0));
 
                 admin.UpdateUser(user, "Renamed", "renamed@example.test", DSAEnum.UserRight.NORMAL);
                 UM.User updated = admin.GetUser(user);
@@ -149,8 +165,10 @@ namespace Com.DocuSign.DSA.Tests
             try
             {
                 string user = ApplianceFixture.NewUser("pw1");
-                using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
-                    Assert.Equal("cosign", ((DSADevice)signer.GetSigningDevice()).IPAddress);
+                // Later searches skip the server that failed, in new sessions as well.
+                for (int i = 0; i < 10; i++)
+                    using (Signer signer = ApplianceFixture.Signer(user, "pw1"))
+                        Assert.Equal("cosign", ((DSADevice)signer.GetSigningDevice()).IPAddress);
             }
             finally
             {

@@ -95,13 +95,24 @@ namespace Com.DocuSign.DSA.Crypt
                     // Reading Certificate first caches it in m_Certificate, so the writer and
                     // later CRL and OCSP calls use the same certificate.
                     m_Certificate = Certificate;
-                    // The writer is built once, from the certificate and m_SignatureOptions as
-                    // they stand at first use. If the options change later, this cached writer
-                    // does not pick them up.
+                    // Built from the certificate and m_SignatureOptions as they stand now; a
+                    // later SetSignatureOptions or SelectCertificate drops it.
                     m_SignatureWriter = SignatureWriterFactory.Create(Connection, Certificate, m_SignatureOptions);
                 }
                 return m_SignatureWriter;
             }
+        }
+
+        public override void SetSignatureOptions(SignatureOptions sigOptions)
+        {
+            base.SetSignatureOptions(sigOptions);
+            m_SignatureWriter = null;
+        }
+
+        public override void SelectCertificate(X509Certificate2 certificate)
+        {
+            base.SelectCertificate(certificate);
+            m_SignatureWriter = null;
         }
 
         /// <summary>

@@ -96,6 +96,7 @@ namespace Com.DocuSign.DSA.Crypt
 
 		public void Reset()
 		{
+            this.m_Digest.Initialize();
 		}
 
         public void Update(Stream s, int start, int length)

@@ -533,7 +533,7 @@ namespace Com.DocuSign.DSA.Crypt
             StdLog.SL.Write(LogEventType.Dump, "LLClientConnection::GetTokenInfo: ");
 
             int sapiErrCode = 0;
-            StringBuilder theToken = new StringBuilder();
+            StringBuilder theToken = new StringBuilder(256);
             UInt32 FirmwareVerMajor = 0, FirmwareVerMinor = 0, HwVerMajor = 0, HwVerMinor = 0;
             // The serial is read into 16 bytes. Trailing NULs are trimmed when it is decoded
             // below.
