@@ -77,6 +77,7 @@ namespace Com.DocuSign.DSA.Tests
         {
             MemoryStream stream = WritePdf("Contract");
             Signer signer = NewSigner();
+            signer.SetSignatureOptions(new SignatureOptions { EnableSigningTime = true });
             string signerName = signer.Certificate.GetNameInfo(X509NameType.SimpleName, false);
             var doc = new PdfDocument(stream);
 
@@ -88,6 +89,7 @@ namespace Com.DocuSign.DSA.Tests
             Assert.Equal(signerName, signed.Signature.Name);
             Assert.Equal("Approved", signed.Signature.Reason);
             Assert.Equal("ETSI.CAdES.detached", signed.Signature.SubFilter);
+            Assert.Null(signed.Signature.GetSigningTime()); // PAdES: the time is the PDF's /M
             new PdfDocument(stream).Verify(signed);
 
             // The page width in the signed revision, 595, becomes 596.
@@ -135,6 +137,34 @@ namespace Com.DocuSign.DSA.Tests
         }
 
         [Fact]
+        public void EveryPlaceholderIsSignedInOneLoop()
+        {
+            MemoryStream stream = WritePdf("<<<N=First;W=100;H=40>>>  <<<N=Second;W=100;H=40>>>");
+            var doc = new PdfDocument(stream);
+            Signer signer = NewSigner();
+
+            foreach (LocatorInfo locator in doc.GetLocators())
+                doc.Sign(doc.Append(doc.CreateTemplate(locator)), signer, null);
+
+            Assert.Equal(new[] { "First", "Second" }, new PdfDocument(stream).GetFields().Where(f => f.IsSigned).Select(f => f.Id).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void AnElectronicSignatureNeedsNoSigner()
+        {
+            MemoryStream stream = WritePdf("Contract");
+            var doc = new PdfDocument(stream);
+            PdfSignatureFieldTemplate template = Template("Initials");
+            template.IsElectronic = true;
+
+            doc.Sign(doc.Append(template), null, null);
+
+            PdfDictionary annotation = new PdfReader(stream.ToArray()).GetPageN(1).GetAsArray(PdfName.Annots).GetAsDict(0);
+            Assert.Equal(new PdfName("Watermark"), annotation.GetAsName(PdfName.Subtype));
+            Assert.NotNull(annotation.GetAsDict(PdfName.Ap));
+        }
+
+        [Fact]
         public void UnsignLeavesTheFieldUnsigned()
         {
             MemoryStream stream = WritePdf("Contract");
@@ -166,9 +196,13 @@ namespace Com.DocuSign.DSA.Tests
         [Fact]
         public void AnEncryptedPdfOpensWithTheOwnerPassword()
         {
-            var doc = new PdfDocument(WritePdf("Secret", encrypt: true)) { OwnerPassword = OwnerPassword };
+            MemoryStream stream = WritePdf("Secret", encrypt: true);
+            var doc = new PdfDocument(stream) { OwnerPassword = OwnerPassword };
 
-            Assert.Equal("Enc1", doc.GetFields().Single().Id);
+            doc.Sign(doc.GetFields().Single(), NewSigner(), null);
+
+            var signed = new PdfDocument(stream) { OwnerPassword = OwnerPassword };
+            signed.Verify(signed.GetFieldById("Enc1"));
         }
 
         [Fact]
@@ -208,6 +242,8 @@ namespace Com.DocuSign.DSA.Tests
             doc.Append(Template("Sig1"));
 
             Assert.Throws<DocumentDSAException>(() => doc.Append(Template("Sig1")));
+            Assert.Throws<Exception>(() => doc.Append(new PdfSignatureFieldTemplate("Sig2") { Page = 2 }));
+            Assert.Equal("Sig2", doc.Append(Template("Sig2")).Id); // the refusals leave the document usable
         }
 
         [Fact]

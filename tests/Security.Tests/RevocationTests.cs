@@ -92,23 +92,25 @@ namespace Com.DocuSign.DSA.Tests
             Assert.Contains("revoked", ex.Message);
         }
 
-        [Theory]
-        [InlineData(DSSMode.Crl, "CRL")]
-        [InlineData(DSSMode.Ocsp, "OCSP")]
-        public void PdfLtvAddsWhatItFetched(DSSMode mode, string entry)
+        [Fact]
+        public void PdfLtvKeepsWhatItFetchedForEachSignature()
         {
             MemoryStream pdf = PdfTests.WritePdf("a document to keep verifiable");
             using (var doc = new PdfDocument(pdf))
             using (Signer signer = ApplianceFixture.Signer(ApplianceFixture.NewUser("pw1"), "pw1"))
             {
-                var template = new PdfSignatureFieldTemplate("Ltv") { Page = 1, PdfRectangle = new PdfRectangle(50, 50, 250, 110) };
-                doc.Sign(doc.Append(template), signer, new PdfSignatureAttributes { DSSMode = mode });
+                var template = new PdfSignatureFieldTemplate("Ltv1") { Page = 1, PdfRectangle = new PdfRectangle(50, 50, 250, 110) };
+                doc.Sign(doc.Append(template), signer, new PdfSignatureAttributes { DSSMode = DSSMode.Crl });
+                template = new PdfSignatureFieldTemplate("Ltv2") { Page = 1, PdfRectangle = new PdfRectangle(50, 150, 250, 210) };
+                doc.Sign(doc.Append(template), signer, new PdfSignatureAttributes { DSSMode = DSSMode.Ocsp });
             }
 
             var reader = new PdfReader(pdf.ToArray());
             PdfDictionary vri = reader.Catalog.GetAsDict(new PdfName("DSS")).GetAsDict(new PdfName("VRI"));
-            PdfDictionary entries = vri.GetAsDict((PdfName)vri.Keys.Cast<PdfName>().Single());
-            Assert.True(entries.GetAsArray(new PdfName(entry)).Size > 0);
+            var entries = vri.Keys.Cast<PdfName>().Select(key => vri.GetAsDict(key)).ToList();
+            Assert.Equal(2, entries.Count);
+            Assert.Contains(entries, e => e.GetAsArray(new PdfName("CRL"))?.Size > 0);
+            Assert.Contains(entries, e => e.GetAsArray(new PdfName("OCSP"))?.Size > 0);
         }
     }
 }

@@ -607,14 +607,9 @@ namespace Com.DocuSign.DSA.Document
                 // PKCS#7 must not be longer than this.
                 signatureSize = signTool.GetSignatureSize();
 
-                byte[] contents = new byte[signatureSize];
-                for (int k = 0; k < contents.Length; ++k)
-                    contents[k] = 0;
-
-                PdfString contentString = new PdfString(contents);
-                contentString.SetHexWriting(true);
-
-                fieldDict2Sign.Put(new PdfName("Contents"), contentString);
+                // Written as a literal, so that an encrypting stamper leaves the zeros as they
+                // are: a signature's Contents are never encrypted.
+                fieldDict2Sign.Put(new PdfName("Contents"), new PdfLiteral("<" + new string('0', 2 * signatureSize) + ">"));
 
                 // Four int.MaxValue values serialize as "[2147483647 2147483647 2147483647
                 // 2147483647]", 45 characters. The patched range below is padded to the same 45
@@ -624,6 +619,8 @@ namespace Com.DocuSign.DSA.Document
 
                 PdfHelpers.Put(fieldDict2Sign, "Filter", new PdfName("Adobe.PPKMS"));
                 PdfHelpers.Put(fieldDict2Sign, "FT", new PdfName("Sig"));
+                // /Type /Sig tells readers of an encrypted file that /Contents is not encrypted.
+                PdfHelpers.Put(fieldDict2Sign, "Type", new PdfName("Sig"));
 
 
                 // PDF date string, made from the local time that already includes the offset.
@@ -962,7 +959,7 @@ namespace Com.DocuSign.DSA.Document
 				dss = new PdfDictionary();
 			PdfHelpers.Put(dss, "Type", new PdfName("DSS"));
 
-			PdfObject obj2 = PdfHelpers.GetRealObject(dictCatalog, new PdfName("VRI"), stamper.Reader);
+			PdfObject obj2 = PdfHelpers.GetRealObject(dss, new PdfName("VRI"), stamper.Reader);
 			PdfDictionary vri = obj2 as PdfDictionary;
 			if (vri == null)
 				vri = new PdfDictionary();
@@ -1131,7 +1128,11 @@ namespace Com.DocuSign.DSA.Document
 				byte[] pdfDigest = GetHash(signTool.HashAlgorithm, signature.ByteRange);
 
 				if (attributes.UsePadesSubFilter)
-					signTool.SignatureOptions.EnableSigningTime = false;
+				{
+					SignatureOptions padesOptions = signTool.SignatureOptions;
+					padesOptions.EnableSigningTime = false;
+					signTool.SetSignatureOptions(padesOptions);
+				}
 
 				byte[] pkcs7 = signTool.Sign(pdfDigest).GetContents();
 
@@ -1302,7 +1303,7 @@ namespace Com.DocuSign.DSA.Document
 			sft.Page = locatorInfo.Page;
 			// On pages rotated 90 or 270 degrees, W and H from the tag swap, so the field is sized
 			// in unrotated page space.
-			int pageRotation = m_Reader.GetPageRotation(sft.Page);
+			int pageRotation = OpenForReading(Stream, null).GetPageRotation(sft.Page);
 			double W = locatorInfo.GetParameterValue("W", 0);
 			double H = locatorInfo.GetParameterValue("H", 0);
 			if (pageRotation == 90 || pageRotation == 270)
@@ -1401,18 +1402,13 @@ namespace Com.DocuSign.DSA.Document
 		{
 			// Open the PDF for reading
 			PdfReader reader = OpenForReading(Stream, null);
-			StreamUpdate usc = new StreamUpdate(Stream);
-			PdfStamper stempler = new PdfStamper(reader, usc, '\0', true);
 
 			// verify page numbers (negative pages relate to the bottom of the document)
 			int pagesNum = GetPageCount();
-			// pt is checked only after the stamper is built.
 			if (pt == null)
 				throw new ArgumentNullException("Append");
 
 			int pageNo = pt.Page;
-
-			PdfFormField sig = PdfFormField.CreateSignature(stempler.Writer);
 
 
 			// verify that a field with this name doesn't already exists
@@ -1425,7 +1421,6 @@ namespace Com.DocuSign.DSA.Document
 				// This an ID
 				if (GetFieldById(pt.Id)!=null)
 					throw new DocumentDSAException("A field having this id already exists");
-				sig.FieldName = pt.Id;
 			}
 			else
 			{
@@ -1437,7 +1432,6 @@ namespace Com.DocuSign.DSA.Document
 					string name = "Signature" + k.ToString();
 					if (GetFieldById(name) == null)
 					{
-						sig.FieldName = name;
 						newFieldName = name;
 						break;
 					}
@@ -1451,6 +1445,12 @@ namespace Com.DocuSign.DSA.Document
 			if (pageNo <= 0 || pageNo > pagesNum)
 				throw new Exception("Invalid page number " + pt.Page);
 
+			// The stamper is built once the template passed, so a refused one leaves the reader
+			// unused.
+			StreamUpdate usc = new StreamUpdate(Stream);
+			PdfStamper stempler = new PdfStamper(reader, usc, '\0', true);
+			PdfFormField sig = PdfFormField.CreateSignature(stempler.Writer);
+			sig.FieldName = newFieldName;
 			sig.Page = pageNo; 
 
 			sig.Put(new PdfName("TU"), new PdfString(pt.AlternateFieldName));

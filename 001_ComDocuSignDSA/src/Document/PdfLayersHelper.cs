@@ -144,7 +144,7 @@ namespace Com.DocuSign.DSA.Document
                 mustHaveImage = false;
             }
 
-            string signerName = signTool.Certificate.GetNameInfo(X509NameType.SimpleName, false);
+            string signerName = signTool == null ? null : signTool.Certificate.GetNameInfo(X509NameType.SimpleName, false);
             LOG(LogEventType.Detail, "Signer Name is: " + signerName);
             bool mustHaveReason = (mask & AppearanceMask.Reason) != 0;
             if (mustHaveReason)
@@ -239,7 +239,7 @@ namespace Com.DocuSign.DSA.Document
             #endregion
 
             #region Text
-            bool mustHaveSignedBy = (mask & AppearanceMask.SignedBy) != 0;
+            bool mustHaveSignedBy = (mask & AppearanceMask.SignedBy) != 0 && signerName != null;
             bool mustHaveTime = (mask & AppearanceMask.Time) != 0;
 
             // The array holds exactly one slot per enabled text line; the fill order below (time,
