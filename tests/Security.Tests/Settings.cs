@@ -1,4 +1,10 @@
 using Microsoft.Win32;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+// DSAConfiguration reads CfgReload once, when it is first used: the tests' settings go in before any test runs.
+[assembly: TestFramework("Com.DocuSign.DSA.Tests.SettingsFirst", "Security.Tests")]
 
 namespace Com.DocuSign.DSA.Tests
 {
@@ -19,6 +25,18 @@ namespace Com.DocuSign.DSA.Tests
                 else
                     key.SetValue(name, value, value is int ? RegistryValueKind.DWord : RegistryValueKind.String);
             }
+        }
+    }
+
+    /// <summary>
+    /// xUnit's framework, which first has the client settings re-read on every use, whatever test
+    /// class creates the configuration first.
+    /// </summary>
+    public class SettingsFirst : XunitTestFramework
+    {
+        public SettingsFirst(IMessageSink messageSink) : base(messageSink)
+        {
+            Settings.Set(Settings.CkitCli, "CfgReload", 0);
         }
     }
 }
