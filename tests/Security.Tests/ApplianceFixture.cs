@@ -29,11 +29,10 @@ namespace Com.DocuSign.DSA.Tests
 
         /// <summary>
         /// The settings the RPC tests run with: the appliance's name, reached through its proxy
-        /// port, re-read on every use.
+        /// port (re-read on every use, as SettingsFirst sets).
         /// </summary>
         internal void UseAppliance()
         {
-            Settings.Set(Settings.CkitCli, "CfgReload", 0);
             Settings.Set(Settings.CkitCli, "SSLProxy", "127.0.0.1:" + StandIn.RpcPort);
             Settings.Set(Settings.CkitCli, "Preferred", null);
             Settings.Set(Settings.CkitCli + @"\Devices", "Address_1", "cosign");

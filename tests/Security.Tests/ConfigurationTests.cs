@@ -7,7 +7,6 @@ namespace Com.DocuSign.DSA.Tests
         [Fact]
         public void RegistrySettingsComeBackFromTheConfiguration()
         {
-            Settings.Set(Settings.CkitCli, "CfgReload", 0);
             Settings.Set(Settings.CkitCli + @"\Devices", "Address_1", "server-one");
             Settings.Set(Settings.CkitCli + @"\Devices", "Address_2", "server-two");
             Settings.Set(Settings.CkitCli, "Timeout", 12);
