@@ -149,7 +149,28 @@ namespace Com.DocuSign.DSA.Crypt
         {
             StdLog.SL.Write(LogEventType.Dump, string.Format("CRLStore::GetCRLFromCDP: "));
             List<string> cdpList = GetCrlDistributionPoints(cert); 
-            X509Crl crl = DownloadCRLFromWeb(cdpList[0]);
+            X509Crl crl = null;
+            Exception lastError = null;
+            foreach (string cdp in cdpList)
+            {
+                try
+                {
+                    crl = DownloadCRLFromWeb(cdp);
+                    if (crl != null)
+                    {
+                        break;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    StdLog.SL.Write(LogEventType.Detail, string.Format("CRLStore::GetCRLFromCDP: Unable to fetch CRL from {0}, error: {1}", cdp, ex.Message));
+                    lastError = ex;
+                }
+            }
+            if (crl == null)
+            {
+                throw lastError ?? new DSAException("CRLStore::GetCRLFromCDP: Can not download CRL from certificate distribution points", DSAException.ExceptionErrorCode.GetCRLFailed, DSAException.ExceptionFamily.Pkcs7Writer);
+            }
             StdLog.SL.Write(LogEventType.Dump, string.Format("CRLStore::GetCRLFromCDP: End"));
 
             return crl;
