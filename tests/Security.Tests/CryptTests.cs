@@ -37,6 +37,12 @@ namespace Com.DocuSign.DSA.Tests
         }
 
         [Fact]
+        public void ASelfSignedCertificateWithKeyIdentifiersIsSelfSigned()
+        {
+            Assert.True(new DSACertificate(TestCertificates.SelfSigned("Root Test")).IsSelfSigned());
+        }
+
+        [Fact]
         public void Pkcs7ReaderRejectsAChangedDocument()
         {
             var reader = new PKCS7Reader(SignDetached(TestCertificates.SelfSigned("Reader Test"), DateTime.UtcNow));

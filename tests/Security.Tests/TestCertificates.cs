@@ -9,11 +9,13 @@ using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
+using Org.BouncyCastle.X509.Extension;
 
 namespace Com.DocuSign.DSA.Tests
 {
     /// <summary>
-    /// A self-signed RSA certificate with its private key, for tests that sign locally.
+    /// A self-signed RSA certificate with its private key, for tests that sign locally. It carries
+    /// the subject and authority key identifiers, as a CA's root does.
     /// </summary>
     internal static class TestCertificates
     {
@@ -31,6 +33,8 @@ namespace Com.DocuSign.DSA.Tests
             gen.SetNotBefore(DateTime.UtcNow.AddDays(-1));
             gen.SetNotAfter(DateTime.UtcNow.AddDays(30));
             gen.SetPublicKey(keys.Public);
+            gen.AddExtension(X509Extensions.SubjectKeyIdentifier, false, new SubjectKeyIdentifierStructure(keys.Public));
+            gen.AddExtension(X509Extensions.AuthorityKeyIdentifier, false, new AuthorityKeyIdentifierStructure(keys.Public));
             Org.BouncyCastle.X509.X509Certificate cert = gen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keys.Private));
 
             var store = new Pkcs12StoreBuilder().Build();

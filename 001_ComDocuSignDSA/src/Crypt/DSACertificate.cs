@@ -67,7 +67,9 @@ namespace Com.DocuSign.DSA.Crypt
                 Asn1OctetString subjectKeyIdentifer = m_BCCert.GetExtensionValue(new DerObjectIdentifier(X509Extensions.SubjectKeyIdentifier.Id));
 				if((authorityKeyIdentifer != null) && (subjectKeyIdentifer != null))
                 {
-					retVal = authorityKeyIdentifer.Equals(subjectKeyIdentifer);
+					retVal = Org.BouncyCastle.Utilities.Arrays.AreEqual(
+                        AuthorityKeyIdentifier.GetInstance(Asn1Object.FromByteArray(authorityKeyIdentifer.GetOctets())).GetKeyIdentifier(),
+                        SubjectKeyIdentifier.GetInstance(Asn1Object.FromByteArray(subjectKeyIdentifer.GetOctets())).GetKeyIdentifier());
 				}
             }
             return retVal;
