@@ -115,6 +115,21 @@ namespace Com.DocuSign.DSA.Tests
         }
 
         [Fact]
+        public void EachSignUsesItsOwnHashAlgorithm()
+        {
+            string user = NativeFixture.NewUser("hash-pw");
+            using (Signer signer = NativeFixture.Signer(user, "hash-pw"))
+            {
+                signer.HashAlgorithm = HashType.SHA512;
+                signer.Sign(SHA512.Create().ComputeHash(Document));
+                signer.HashAlgorithm = HashType.SHA256;
+                Signature signature = signer.Sign(SHA256.Create().ComputeHash(Document));
+
+                new PKCS7Reader(signature.GetContents()).Verify(new MemoryStream(Document));
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordFailsTheLogin()
         {
             var ex = Assert.ThrowsAny<DSAException>(() => NativeFixture.Signer(NativeFixture.Admin, "wrong-pw"));

@@ -15,11 +15,11 @@ namespace Com.DocuSign.DSA.Crypt
         private string m_IpAddress;
         private IntPtr m_SessionHandle;
         /// <summary>
-        /// Sign flags build up with |= across SetSignatureOptions and Sign calls and are never
-        /// cleared here. A hash or OTP flag set by one call is still set on later calls, and on
-        /// Verify.
+        /// Sign flags build up with |= across SetSignatureOptions calls. Each Sign call replaces
+        /// the hash and OTP flags of the previous sign, and the last ones set are used on Verify.
         /// </summary>
         private int m_SignFlags;
+        private int m_HashSignFlag;
         private LLClientLibrary m_LLLibModule;
 
         #region Constructor
@@ -192,17 +192,19 @@ namespace Com.DocuSign.DSA.Crypt
             UInt32 OtpLen = 0;
             byte[] signCredsPassword = null;
 
-            // Hash flags accumulate, so after a SHA-512 sign a later SHA-256 sign still carries
-            // the SHA-512 bit.
-            m_SignFlags |= SAPIHelper.GetHashAlgFlag(hashType);
+            // The hash flag of the previous sign is cleared before the new one is set.
+            m_SignFlags &= ~m_HashSignFlag;
+            m_HashSignFlag = SAPIHelper.GetHashAlgFlag(hashType);
+            m_SignFlags |= m_HashSignFlag;
 
+            m_SignFlags &= ~SAPIHelper.AR_SAPI_SIG_CREDS_TYPE_INTERNAL_OTP;
             if (signCreds != null)
             {
                 signCredsPassword = signCreds.Password;
                 OtpLen = (UInt32)signCreds.Password.Length;
                 if (signCreds.CredsType == DSAEnum.CredentialsType.OTP)
                 {
-                    // Once set, the OTP flag stays on for every later sign on this connection.
+                    // The OTP flag applies to this sign only and is cleared on each call.
                     m_SignFlags |= SAPIHelper.AR_SAPI_SIG_CREDS_TYPE_INTERNAL_OTP;
                 }
             }
@@ -653,9 +655,8 @@ namespace Com.DocuSign.DSA.Crypt
         {
             StdLog.SL.Write(LogEventType.Dump, "LLClientConnection::ChangeCredentials: ");
 
-            // A new handle is always acquired, even when a session is already open. A handle that
-            // was open before is overwritten without being released, and Close then releases only
-            // the new one.
+            // A new handle is always acquired. A session that was open before is closed first.
+            Close();
             int sapiErrCode = OpenNewSession();
             if (sapiErrCode == 0)
             {
@@ -736,9 +737,13 @@ namespace Com.DocuSign.DSA.Crypt
             if (sapiErrCode == 0 && !string.IsNullOrEmpty(m_IpAddress))
             {
                 StdLog.SL.Write(LogEventType.Detail, String.Format("LLClientConnection::OpenNewSession: set external cosign ip {0}", m_IpAddress));
-                // If this fails, the handle stays acquired and IsOpen is true, but the caller
-                // throws.
+                // If this fails, the handle is released so a later open starts again.
                 sapiErrCode = m_LLLibModule.CallSAPILSetTokenID(m_SessionHandle, m_IpAddress);
+                if (sapiErrCode != 0)
+                {
+                    m_LLLibModule.CallSAPILHandleRelease(m_SessionHandle);
+                    m_SessionHandle = IntPtr.Zero;
+                }
             }
 
             return sapiErrCode;
