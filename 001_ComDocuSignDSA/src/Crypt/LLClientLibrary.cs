@@ -94,7 +94,7 @@ namespace Com.DocuSign.DSA.Crypt
         internal delegate int SAPILGetOCSP(IntPtr Handle,
                                             [In, MarshalAs(UnmanagedType.LPArray)] byte[] certificate,
                                             UInt32 certificateLen,
-                                            [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)]byte[] OCSP,
+                                            [Out, MarshalAs(UnmanagedType.LPArray)]byte[] OCSP,
                                             ref UInt32 OCSPLen);
         internal SAPILGetOCSP CallSAPILGetOCSP { get; private set; }
 
