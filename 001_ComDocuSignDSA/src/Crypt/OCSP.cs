@@ -227,7 +227,7 @@ namespace Com.DocuSign.DSA.Crypt
                     }
                 }
             }
-            else if (!basic.Verify(basic.GetCerts()[0].GetPublicKey()))
+            else if (basic.GetCerts() != null && basic.GetCerts().Length > 0 && !basic.Verify(basic.GetCerts()[0].GetPublicKey()))
             {
                 throw new DSAException(string.Format("ValidateOCSPResponse: failed to verify ocsp response", new object[0]),
                                                         DSAException.ExceptionErrorCode.OCSPGetFailed, DSAException.ExceptionFamily.Pkcs7Writer);
