@@ -106,7 +106,7 @@ namespace Com.DocuSign.DSA.Document
             int hashFlag = SAPIHelper.GetHashAlgFlag(signTool.HashAlgorithm);
             // A random 64-bit key registers signTool with XMLSignBaseEx for the duration of this
             // call.
-            BigInteger bInt = new BigInteger(64, new Random());
+            BigInteger bInt = new BigInteger(64, new Org.BouncyCastle.Security.SecureRandom());
             uint xsmlAppMask = 32768 + 12;
             // get time and format according to field format
             byte[] pBuff = new byte[32];
