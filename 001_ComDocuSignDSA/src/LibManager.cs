@@ -21,7 +21,8 @@ namespace Com.DocuSign.DSA
 
         internal static void AddLibraryInstance(string installPath, string logPath, int logLevel)
         {
-            // This check runs without the lock. InitializeLibraryInstance checks again under it.
+            // This check runs under the lock. InitializeLibraryInstance checks again under it.
+            lock (lockObject)
             if (!libraryInstances.ContainsKey(installPath))
             {
                 InitializeLibraryInstance(installPath, logPath, logLevel);
@@ -32,19 +33,19 @@ namespace Com.DocuSign.DSA
         {
             // An unknown path throws KeyNotFoundException. The callers in DSAAPI wrap it as
             // GetModuleFailed.
-            return libraryInstances[installPath].Item1;
+            lock (lockObject) { return libraryInstances[installPath].Item1; }
         }
         
         internal static SAPIUMLibrary GetUMLibraryInstance(string installPath)
         {
-            return libraryInstances[installPath].Item2;
+            lock (lockObject) { return libraryInstances[installPath].Item2; }
         }
 
         internal static string GetDefaultLibraryPath()
         {
             // Returns null when nothing is loaded, otherwise whichever key the dictionary
             // enumerates first.
-            return libraryInstances.Count == 0 ? null : libraryInstances.Keys.First();
+            lock (lockObject) { return libraryInstances.Count == 0 ? null : libraryInstances.Keys.First(); }
         }
 
         private static void InitializeLibraryInstance(string installPath, string logPath, int logLevel)
