@@ -224,10 +224,12 @@ namespace Com.DocuSign.DSA.RPC
             if ((m_RPCObjectMap[RPCObjectType.Data]).Any())
                 maxDataObjId = (m_RPCObjectMap[RPCObjectType.Data]).Last<RPCObject>().ID;
 
-            // This throws if no private key is cached, since Last on an empty set fails. New IDs
+            // An empty private key set counts as 0, as an empty data set does. New IDs
             // are one past the highest data or private ID; for example, data max 7 and private max
             // 12 give 13. The sets must sort by ID for Last to give the maximum.
-            uint maxPrivateObjId = (m_RPCObjectMap[RPCObjectType.Private]).Last<RPCObject>().ID;
+            uint maxPrivateObjId = 0;
+            if ((m_RPCObjectMap[RPCObjectType.Private]).Any())
+                maxPrivateObjId = (m_RPCObjectMap[RPCObjectType.Private]).Last<RPCObject>().ID;
             uint newDataObjId = (maxDataObjId > maxPrivateObjId) ? maxDataObjId + 1 : maxPrivateObjId + 1;
             
             #endregion Create Object ID
