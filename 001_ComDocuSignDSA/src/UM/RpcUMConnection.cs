@@ -116,6 +116,7 @@ namespace Com.DocuSign.DSA.UM
                 StdLog.SL.Write(LogEventType.Detail, "RpcUMConnection::Close: perform logoff and close session");
                 // Disposing the session performs the logoff and closes it.
                 this.m_MobSession.Dispose();
+                this.m_MobSession = null;
             }
 
             StdLog.SL.Write(LogEventType.Dump, "RpcUMConnection::Close: End");
@@ -292,8 +293,8 @@ namespace Com.DocuSign.DSA.UM
             StdLog.SL.Write(LogEventType.Detail, "RpcUMConnection::GetUser: create user object from the retrieved Rpc information");
             
             // expirationDateValue is Unix seconds, so 86400 gives 1970-01-02 00:00 UTC.
-            // Convert.ToInt32 throws OverflowException for values above int.MaxValue.
-            System.DateTime time = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(Convert.ToInt32(expirationDateValue));
+            // The full unsigned range is accepted.
+            System.DateTime time = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(expirationDateValue);
             // new Guid requires userGuid to be a parseable GUID string, otherwise it throws
             // FormatException.
             User user = new User(userLoginName, userCN.ToString(), userEmail.ToString(), (DSAEnum.UserType)userType, groupTechId, time,
