@@ -86,8 +86,13 @@ namespace Com.DocuSign.DSA.UM
                 {
                     StdLog.SL.Write(LogEventType.Detail, string.Format("SAPIUMConnection::Open: set external cosign ip {0}", this.m_IpAddress));
                     // The server address is set only on a freshly acquired handle, before the
-                    // first logon.
+                    // first logon. If this fails, the handle is released so a later open starts again.
                     retcode = m_UMLibModule.CallSAPIUMSetTokenID(this.m_SessionHandle, this.m_IpAddress);
+                    if (retcode != 0)
+                    {
+                        m_UMLibModule.CallSAPIUMHandleRelease(this.m_SessionHandle);
+                        this.m_SessionHandle = IntPtr.Zero;
+                    }
                 }
             }
 
@@ -139,6 +144,7 @@ namespace Com.DocuSign.DSA.UM
                 // Logoff runs before release because it still needs the handle.
                 m_UMLibModule.CallSAPIUMLogoff(this.m_SessionHandle);
                 m_UMLibModule.CallSAPIUMHandleRelease(this.m_SessionHandle);
+                this.m_SessionHandle = IntPtr.Zero;
             }
 
             StdLog.SL.Write(LogEventType.Dump, "SAPIUMConnection::Close: End");
@@ -289,9 +295,9 @@ namespace Com.DocuSign.DSA.UM
 
             // convert unix time (seconds since 1.1.1970) to dot net system.DateTime 
             StdLog.SL.Write(LogEventType.Detail, "SAPIUMConnection::GetUser: create user object from the retrieved SAPI information");
-            // Unix seconds to UTC, e.g. 86400 becomes 1970-01-02. Values above int.MaxValue make
-            // Convert.ToInt32 throw.
-            System.DateTime time = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(Convert.ToInt32(expirationDateValue));
+            // Unix seconds to UTC, e.g. 86400 becomes 1970-01-02. The full unsigned range is
+            // accepted.
+            System.DateTime time = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(expirationDateValue);
             User user = new User(userLoginNameBuilder.ToString(), userCN.ToString(), userEmail.ToString(), userType, groupTechId, time,
                                     new Guid(guid), userEnrollStatus, userEnrollReason, userLoginStatus, userPswdExpDays, userExpVal, userAttempts, userCertificateStatus, userPandingRequestStatus);
 
