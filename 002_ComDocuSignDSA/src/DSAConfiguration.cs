@@ -11,6 +11,7 @@ namespace Com.DocuSign.DSA
         // Singleton
         private static readonly DSAConfiguration instance;
         private DateTime m_UpdateTime;
+        private DateTime m_SCPUpdateTime;
 
         // Private variables
 
@@ -512,10 +513,16 @@ namespace Com.DocuSign.DSA
             {
                 // The configuration object, that can be created for the first time, or reloaded
                 if(m_SCPConfig == null)
+                {
                     m_SCPConfig = new SCPConfiguration();
+                    m_SCPUpdateTime = DateTime.Now;
+                }
                 else
-                if(m_UpdateTime.AddSeconds(ConfigReload) < DateTime.Now)
+                if(m_SCPUpdateTime.AddSeconds(ConfigReload) < DateTime.Now)
+                {
                     m_SCPConfig.GetSCP();
+                    m_SCPUpdateTime = DateTime.Now;
+                }
 
                 return m_SCPConfig;
             }
