@@ -29,8 +29,8 @@ namespace Com.DocuSign.DSA
     {
         /// <summary>
         /// Returns the first StringValueAttribute label on the member that has the enum value's
-        /// name, or null if the member has none. A value that matches no named member gives no
-        /// FieldInfo.
+        /// name, or null if the member has none. A value that matches no named member gives null
+        /// as well.
         /// </summary>
         public static string GetStringValue(this Enum value)
         {
@@ -41,6 +41,10 @@ namespace Com.DocuSign.DSA
 
             //Get fieldinfo for this type
             FieldInfo fi = type.GetField(value.ToString());
+            if (fi == null)
+            {
+                return output;
+            }
 
             // Get the stringvalue attributes
             StringValueAttribute[] attrs = fi.GetCustomAttributes(typeof(StringValueAttribute),
