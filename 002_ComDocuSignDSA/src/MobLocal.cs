@@ -1289,10 +1289,9 @@ namespace Com.DocuSign.DSA
             if (authMode == AuthMode.JWTServerSide)
                 EncodeInt(ms, (int)flags);
 
-            // The full 10 KB buffer is sent whatever the payload length. The payload starts after
-            // the 40-byte header, which leaves room for 10200 bytes of payload. Anything longer
-            // does not fit, and indexing past the end throws.
-            int len = (10 * 1024);
+            // The full buffer is sent whatever the payload length. The payload starts after the
+            // 40-byte header. The buffer is 10 KB, or larger when the header and payload need more.
+            int len = Math.Max(10 * 1024, (int)ms.Length + scomc_msg_header_size);
             byte[] mobbuff = new byte[len];
             ms.Seek(0, SeekOrigin.Begin);
             for (int i = scomc_msg_header_size; i < ms.Length + scomc_msg_header_size; i++)
