@@ -254,6 +254,11 @@ namespace Com.DocuSign.DSA
                 m_SigPolicyHash = SignaturePolicyHash;
                 m_SigPolicyQualifier = SignaturePolicyQualifier;
 
+                // Misc
+                m_DisableAutoGrSig = DisableAutoGrSig;
+                m_AutoSigFontName = AutoSigFontName;
+                m_AutoSigFontSize = AutoSigFontSize;
+
                 // Log
                 StdLog.SL.Write(LogEventType.Detail, String.Format("RegConfiguration::ReadRegistry: HashAlgorithm-{0}, CRLEnabled-{1}, CRLMaxSize-{2}, CRLUpdateInterval-{3}, CRLNextUpdateThreshold-{4}, CRLCommTimeout-{5}, CRLCriticalErrors-{6}",
                     HashAlgorithm, CRLEnable, CRLMaxSize, CRLUpdateInterval, CRLNextUpdateThreshold, CRLCommTimeout, CRLCriticalErrors));
@@ -336,9 +341,8 @@ namespace Com.DocuSign.DSA
                 if (m_Reload)
                 {
                     object hashAlg = GetRegValue(ConfigurationKey.HashAlg.GetStringValue(), SAPIRegEntry);
-                    // A stored id that is not in RegHashAlgVal throws KeyNotFoundException out of
-                    // this getter.
-                    m_HashAlgorithm = (hashAlg != null) ? RegHashAlgVal[(int)hashAlg] : null;                 
+                    // A stored id that is not in RegHashAlgVal gives null.
+                    m_HashAlgorithm = (hashAlg != null && RegHashAlgVal.ContainsKey((int)hashAlg)) ? RegHashAlgVal[(int)hashAlg] : null;                 
                 }
 
                 return m_HashAlgorithm;
@@ -765,9 +769,9 @@ namespace Com.DocuSign.DSA
                     object obj = GetRegValue(ConfigurationKey.SSLProxy.GetStringValue(), CoSignCkRegEntry);
                     string sslProxy = (string)obj;
                     // Reads the same registry value as SSLProxy and takes the part after the first
-                    // colon. For example "proxy:8080" gives 8080. A value without a colon makes
-                    // the index throw.
-                    m_SSLProxyPort = (sslProxy == null) ? null : (int?)Convert.ToInt32((sslProxy.Split(':'))[1]);
+                    // colon. For example "proxy:8080" gives 8080. A value without a colon gives
+                    // null.
+                    m_SSLProxyPort = (sslProxy == null || !sslProxy.Contains(":")) ? null : (int?)Convert.ToInt32((sslProxy.Split(':'))[1]);
                 }
 
                 return m_SSLProxyPort;
