@@ -99,5 +99,14 @@ namespace Com.DocuSign.DSA.Tests
             Assert.Equal(MobLocal.MOB_USER_IS_NOT_AUTHENTICATED, code);
             Assert.Equal("MOB_USER_IS_NOT_AUTHENTICATED", text);
         }
+
+        [Fact]
+        public void ASixtyFourBitFieldReadsBackAsWritten()
+        {
+            var field = new byte[8];
+            Rpc.Extensions.LEINT64(field, 0, 0x180000000L);
+
+            Assert.Equal(0x180000000L, Rpc.Extensions.FLEINT64(field, 0));
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace Com.DocuSign.DSA.Rpc {
     }
 
     public static long FLEINT64(this byte[] ms, int p) {
-      long ans = ms[p] + ms[p + 1] * 256 + ms[p + 2] * 256 * 256 + ms[p + 3] * 256 * 256 * 256;
+      long ans = ms[p] + ms[p + 1] * 256 + ms[p + 2] * 256 * 256 + ms[p + 3] * 256L * 256 * 256;
       long ta = ms[p + 4] + ms[p + 5] * 256 + ms[p + 6] * 256 * 256 + ms[p + 7] * 256 * 256 * 256;
       return (ta << 32) + ans;
     }
