@@ -114,8 +114,10 @@ namespace Com.DocuSign.DSA.Rpc {
       int RpcFlags = 0;
       byte[] cport = new byte[MaxDLLNameLength];
       var dll_name = Encoding.ASCII.GetBytes(this.functions[op].dll_name);
-      if (dll_name.Length > cport.Length)
+      if (dll_name.Length > cport.Length) {
+        Array.Resize(ref dll_name, cport.Length);
         dll_name[dll_name.Length - 1] = 0;
+      }
       dll_name.CopyTo(cport, 0);
 
       xstatic = new byte[Max_req_data_size + MAX_HEADER_SIZE];
@@ -563,7 +565,7 @@ namespace Com.DocuSign.DSA.Rpc {
                   var temp = memb as ushort[];
                   if (temp == null) {
                     for (j = 0; j < num_cnt; j++) {
-                      stat.LEHLAF(stat_p, (ushort)memb);
+                      stat.LEHLAF(stat_p, memb is short ? unchecked((ushort)(short)memb) : (ushort)memb);
                       stat_p += 2;
                     }
                   } else {
