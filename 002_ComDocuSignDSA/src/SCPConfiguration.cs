@@ -52,56 +52,63 @@ namespace Com.DocuSign.DSA
                                 {
                                     foreach (SearchResult sr in results)
                                     {
-                                        // Read the Service Connection Point attribute (serviceBindingInformation) for 
-                                        // locating server in the local site
-                                        string binding = sr.Properties["serviceBindingInformation"][0] as String;
-
-                                        if (!String.IsNullOrEmpty(binding))
+                                        try
                                         {
-                                            // serviceBindingInformation in SCP: ClusterID-MobilityPrincipalName@Address:Port:Active:ServerAuthMode:ServerAuthMode2:DaysLockout:LockoutIntervalSeconds:WindowsAuthType:AuthTimeoutSeconds
-                                            string[] elems = binding.Split(new[] { '-', '@', ':' });
-                                            // Splitting on '-', '@' and ':' gives ClusterID,
-                                            // principal name, address, port, active flag and the
-                                            // two auth modes at indexes 0 to 6; a principal name
-                                            // or address containing one of those characters shifts
-                                            // every later index.
-                                            string address = elems[2];
-                                            // Keyed by address, so a second binding with the same
-                                            // address replaces the earlier entry rather than
-                                            // adding one.
-                                            m_AddressServers[address] = new ServerConfiguration();
-                                            // A non-numeric field throws here, which abandons the
-                                            // rest of this catalog's results and moves on to the
-                                            // next catalog.
-                                            m_AddressServers[address].ClusterID = Int32.Parse(elems[0]);
-                                            m_AddressServers[address].MobilityPrincipalName = elems[1];
-                                            Int32 port = Int32.Parse(elems[3]);
+                                            // Read the Service Connection Point attribute (serviceBindingInformation) for 
+                                            // locating server in the local site
+                                            string binding = sr.Properties["serviceBindingInformation"][0] as String;
 
-                                            // A non-SSL port is only logged; the entry is still
-                                            // kept and the port itself is not stored.
-                                            if (port != SSLPort)
+                                            if (!String.IsNullOrEmpty(binding))
                                             {
-                                                StdLog.SL.Write(LogEventType.Info, string.Format("SCPConfiguration:: Error: port-{0} is diffrent from SSL port-{1}", port, SSLPort));
-                                            }
-                                            // Empty fields leave the ServerConfiguration defaults
-                                            // in place, e.g. "1-p@host:443:::" keeps the default
-                                            // Active and AuthMode values.
-                                            if (!string.IsNullOrEmpty(elems[4]))
-                                            {
-                                                // Any non-zero number reads as active, e.g. "2"
-                                                // gives true and "0" gives false.
-                                                m_AddressServers[address].Active = Convert.ToBoolean(Int32.Parse(elems[4]));
-                                            }
-                                            if (!string.IsNullOrEmpty(elems[5]))
-                                            {
-                                                m_AddressServers[address].AuthMode = (AuthMode)Int32.Parse(elems[5]);
-                                            }
-                                            if (!string.IsNullOrEmpty(elems[6]))
-                                            {
-                                                m_AddressServers[address].AuthMode2 = (AuthMode)Int32.Parse(elems[6]);
-                                            }
+                                                // serviceBindingInformation in SCP: ClusterID-MobilityPrincipalName@Address:Port:Active:ServerAuthMode:ServerAuthMode2:DaysLockout:LockoutIntervalSeconds:WindowsAuthType:AuthTimeoutSeconds
+                                                string[] elems = binding.Split(new[] { '-', '@', ':' });
+                                                // Splitting on '-', '@' and ':' gives ClusterID,
+                                                // principal name, address, port, active flag and the
+                                                // two auth modes at indexes 0 to 6; a principal name
+                                                // or address containing one of those characters shifts
+                                                // every later index.
+                                                string address = elems[2];
+                                                ServerConfiguration server = new ServerConfiguration();
+                                                // A non-numeric field throws here, before the entry
+                                                // is stored, so only this entry is skipped.
+                                                server.ClusterID = Int32.Parse(elems[0]);
+                                                server.MobilityPrincipalName = elems[1];
+                                                Int32 port = Int32.Parse(elems[3]);
 
-                                            m_AddressServers[address].DirectoryKind = DirectoryKind.AD;
+                                                // A non-SSL port is only logged; the entry is still
+                                                // kept and the port itself is not stored.
+                                                if (port != SSLPort)
+                                                {
+                                                    StdLog.SL.Write(LogEventType.Info, string.Format("SCPConfiguration:: Error: port-{0} is diffrent from SSL port-{1}", port, SSLPort));
+                                                }
+                                                // Empty fields leave the ServerConfiguration defaults
+                                                // in place, e.g. "1-p@host:443:::" keeps the default
+                                                // Active and AuthMode values.
+                                                if (!string.IsNullOrEmpty(elems[4]))
+                                                {
+                                                    // Any non-zero number reads as active, e.g. "2"
+                                                    // gives true and "0" gives false.
+                                                    server.Active = Convert.ToBoolean(Int32.Parse(elems[4]));
+                                                }
+                                                if (!string.IsNullOrEmpty(elems[5]))
+                                                {
+                                                    server.AuthMode = (AuthMode)Int32.Parse(elems[5]);
+                                                }
+                                                if (!string.IsNullOrEmpty(elems[6]))
+                                                {
+                                                    server.AuthMode2 = (AuthMode)Int32.Parse(elems[6]);
+                                                }
+
+                                                server.DirectoryKind = DirectoryKind.AD;
+                                                // Keyed by address, so a second binding with the same
+                                                // address replaces the earlier entry rather than
+                                                // adding one.
+                                                m_AddressServers[address] = server;
+                                            }
+                                        }
+                                        catch (System.Exception ex)
+                                        {
+                                            StdLog.SL.Write(LogEventType.Info, string.Format("SCPConfiguration:: fails to read SCP entry with error-{0}, continue to the next entry", ex.Message));
                                         }
                                     }
 
