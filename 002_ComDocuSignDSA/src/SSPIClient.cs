@@ -655,9 +655,12 @@ namespace Com.DocuSign.DSA {
             // trimmed. A 25000-byte buffer that receives a 1500-byte token comes back as a
             // 1500-byte array, and a zero-length result comes back as null.
             outBuffer = SecBuffOut.GetSecBufferByteArray();
-            // Only the two descriptor copies made for the native call are freed here.
+            // The two descriptor copies made for the native call are freed here, followed by the
+            // buffer arrays and token buffers that both descriptors own.
             Marshal.FreeHGlobal(pSecBuffIn);
             Marshal.FreeHGlobal(pSecBuffOut);
+            SecBuffOut.Dispose();
+            SecBuffIn.Dispose();
             // A zero result means the context is complete. SEC_I_CONTINUE_NEEDED, a positive
             // value, means outBuffer must be sent to the server and this method called again with
             // the reply. Negative values are errors.
