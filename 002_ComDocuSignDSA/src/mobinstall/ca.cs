@@ -90,7 +90,7 @@ namespace Com.DocuSign.DSA.mobinstall
         public string base_DN_AD_location;
         public string DC_DN;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (1028))]
+        [MarshalAs(UnmanagedType.Struct)]
         public OLD_CA_STRUCT CA_info = new OLD_CA_STRUCT();
         /// <summary>
         /// Field order, not name, fixes the native offset, so this name stays as it is.
