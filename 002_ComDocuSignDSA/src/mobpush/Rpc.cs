@@ -109,7 +109,7 @@ namespace Com.DocuSign.DSA.mobpush
         static ushort[] mob_push_account_ext_data_update_S_idx = { 0, 2, 3, 4 };
         static ushort[] mob_push_account_ext_data_get_S_ty = { (ushort)664, (ushort)1, (ushort)21, (ushort)164, (ushort)224, (ushort)2, (ushort)2, (ushort)600 };
         static ushort[] mob_push_account_ext_data_get_S_idx = { 0, 2, 3, 4 };
-        static ushort[] mob_push_activate_account_S_ty = { (ushort)208, (ushort)2, (ushort)2, (ushort)140, (ushort)209, (ushort)13, (ushort)13, (ushort)13, (ushort)21, (ushort)209, (ushort)15, (ushort)15, (ushort)612, (ushort)21, (ushort)209, (ushort)17, (ushort)17, (ushort)612, (ushort)21 };
+        static ushort[] mob_push_activate_account_S_ty = { (ushort)208, (ushort)2, (ushort)2, (ushort)140, (ushort)209, (ushort)13, (ushort)13, (ushort)612, (ushort)21, (ushort)209, (ushort)15, (ushort)15, (ushort)612, (ushort)21, (ushort)209, (ushort)17, (ushort)17, (ushort)612, (ushort)21 };
         static ushort[] mob_push_activate_account_S_idx = { 0, 4, 8, 9, 13, 14, 18 };
         static ushort[] mob_push_reset_user_password_counter_by_GUID_S_ty = { (ushort)208, (ushort)2, (ushort)2, (ushort)140 };
         static ushort[] mob_push_reset_user_password_counter_by_GUID_S_idx = { 0 };
