@@ -44,7 +44,7 @@ namespace Com.DocuSign.DSA.Document
 
             byte[] output = null;
 
-            BigInteger uniqueSignerId = new BigInteger(64, new Random());
+            BigInteger uniqueSignerId = new BigInteger(64, new Org.BouncyCastle.Security.SecureRandom());
             XMLSignBaseEx.AddSigner((UInt64)uniqueSignerId.LongValue, signTool);
 
             DateTime signDate = DateTime.Now;
