@@ -634,7 +634,7 @@ namespace Com.DocuSign.DSA
                 if (m_Reload)
                 {
                     object obj = GetRegValue(ConfigurationKey.SubDirKind.GetStringValue(), CoSignCkRegEntry);
-                    m_SubDirectoryKind = (uint?)obj;
+                    m_SubDirectoryKind = (uint?)(int?)obj;
                 }
 
                 return m_SubDirectoryKind;
