@@ -10,8 +10,8 @@ using Xunit;
 namespace Com.DocuSign.DSA.Tests
 {
     /// <summary>
-    /// Job 10 through OfficeDocument, on a minimal .docx the tests write, signed over RPC against the
-    /// stand-in.
+    /// Office documents through OfficeDocument, on a minimal .docx the tests write, signed over RPC
+    /// against the stand-in.
     /// </summary>
     [Collection("Appliance")]
     public class OfficeTests

@@ -15,7 +15,7 @@ using TextDocument = iTextSharp.text.Document;
 namespace Com.DocuSign.DSA.Tests
 {
     /// <summary>
-    /// Job 9 through PdfDocument, on PDFs the tests write with iTextSharp, signed over RPC.
+    /// PDF documents through PdfDocument, on PDFs the tests write with iTextSharp, signed over RPC.
     /// </summary>
     [Collection("Appliance")]
     public class PdfTests

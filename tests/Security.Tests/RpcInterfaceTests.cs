@@ -7,7 +7,7 @@ using Xunit;
 namespace Com.DocuSign.DSA.Tests
 {
     /// <summary>
-    /// Direct calls on the appliance's RPC interfaces (job 14): each generated client over its own
+    /// Direct calls on the appliance's RPC interfaces: each generated client over its own
     /// DSASSLSocket to the stand-in, checked against what the stand-in holds.
     /// </summary>
     [Collection("Appliance")]

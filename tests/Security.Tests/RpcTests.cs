@@ -9,8 +9,8 @@ using Xunit;
 namespace Com.DocuSign.DSA.Tests
 {
     /// <summary>
-    /// Jobs 2 to 6 and 12 against the stand-in appliance: over RPC, and over REST where a test
-    /// takes the transport.
+    /// Signing, images, revocation data, passwords, user administration and the RPC session
+    /// against the stand-in appliance: over RPC, and over REST where a test takes the transport.
     /// </summary>
     [Collection("Appliance")]
     public class RpcTests

@@ -11,7 +11,7 @@ using XmlDocument = Com.DocuSign.DSA.Document.XmlDocument;
 namespace Com.DocuSign.DSA.Tests
 {
     /// <summary>
-    /// Job 11 through XmlDocument: a whole-file XML signature made over RPC against the stand-in.
+    /// XML documents through XmlDocument: a whole-file XML signature made over RPC against the stand-in.
     /// </summary>
     [Collection("Appliance")]
     public class XmlTests
