@@ -8,7 +8,7 @@
  * SAPIUM64.dll holds the state (standin.c) and the SAPIUM exports (um.c); SAPICryptL64.dll
  * (crypt.c) links it and holds the SAPIL exports. Exports are cdecl, named like the delegate
  * types that bind them; strings the delegates marshal as Unicode are UTF-16 (uint16_t), others
- * narrow. Values are those of 001_ComDocuSignDSA/src/SAPIHelper.cs. One caller at a time.
+ * narrow. Values are those of src/SAPIHelper.cs. One caller at a time.
  *
  * Read at Init: SAPI_STANDIN_ADMIN and SAPI_STANDIN_ADMIN_PASSWORD, the first user (a user
  * administrator), and SAPI_STANDIN_CA_CERT, a file the CA's certificate (PEM) is written to.

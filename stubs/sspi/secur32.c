@@ -1,6 +1,6 @@
 /*
  * Stand-in for Windows SSPI (secur32.dll), which does not exist outside Windows: the functions
- * SSPIClient (002_ComDocuSignDSA/src/SSPIClient.cs) calls on the login path of
+ * SSPIClient (src/SSPIClient.cs) calls on the login path of
  * MobLocal.mob_login_sspi, with the layouts its declarations marshal. Mono maps "secur32.dll" to
  * this library by the dllmap in Security.dll.config. It offers two packages, "Kerberos" and
  * "NTLM", which both speak one plain scheme of its own, answered by the stand-in appliance
