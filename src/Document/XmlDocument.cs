@@ -212,10 +212,10 @@ namespace Com.DocuSign.DSA.Document
                     status = X509ChainStatusFlags.UntrustedRoot;
                     break;
                 case 0x00000008:
-                    status = X509ChainStatusFlags.CtlNotSignatureValid;
+                    status = X509ChainStatusFlags.NotSignatureValid;
                     break;
                 case 0x00000001:
-                    status = X509ChainStatusFlags.CtlNotTimeValid;
+                    status = X509ChainStatusFlags.NotTimeValid;
                     break;
                 case 0x00000080:
                     status = X509ChainStatusFlags.Cyclic;
@@ -227,7 +227,8 @@ namespace Com.DocuSign.DSA.Document
                     status = X509ChainStatusFlags.Revoked;
                     break;
                 default:
-                    status = X509ChainStatusFlags.NoError;
+                    // Several bits at once: the native bits have the chain status flags' own values.
+                    status = (X509ChainStatusFlags)certStatus;
                     break;
             }
 

@@ -104,10 +104,14 @@ namespace Com.DocuSign.DSA.Tests
 
         // Error paths
 
-        [Fact]
-        public void ASignerTheMachineDoesNotTrustIsReportedAsAnUntrustedRoot()
+        [Theory]
+        [InlineData(false, false, false, X509ChainStatusFlags.UntrustedRoot)]
+        [InlineData(true, true, false, X509ChainStatusFlags.NotTimeValid)]
+        [InlineData(true, false, true, X509ChainStatusFlags.NotSignatureValid)]
+        [InlineData(false, true, false, X509ChainStatusFlags.NotTimeValid | X509ChainStatusFlags.UntrustedRoot)]
+        public void ACertificateFaultIsReportedAsItsChainStatus(bool trusted, bool expired, bool forged, X509ChainStatusFlags expected)
         {
-            X509Certificate2 certificate = TestCertificates.SelfSigned("Untrusted signer");
+            X509Certificate2 certificate = TestCertificates.Issue("Local signer", trusted, DateTime.UtcNow.AddDays(expired ? -1 : 30), forged);
             var xml = new System.Xml.XmlDocument { PreserveWhitespace = true };
             xml.LoadXml(Invoice);
             var signedXml = new SignedXml(xml) { SigningKey = certificate.PrivateKey };
@@ -121,7 +125,7 @@ namespace Com.DocuSign.DSA.Tests
             var doc = new XmlDocument(Xml(xml.OuterXml));
             X509ChainStatusFlags status = X509ChainStatusFlags.NoError;
             doc.Verify(doc.GetFieldById(""), ref status);
-            Assert.Equal(X509ChainStatusFlags.UntrustedRoot, status);
+            Assert.Equal(expected, status);
         }
 
         [Fact]
