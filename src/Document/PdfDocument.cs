@@ -1699,8 +1699,6 @@ namespace Com.DocuSign.DSA.Document
 			// Scan fields to find the one that is to be removed
 			PrAcroForm.FieldInformation _fi = null;
 			int fieldOffsetToRemove = -1;
-			// The position found in reader.AcroForm.Fields is used as the index into the Fields
-			// array, so the two must list the fields in the same order.
 			foreach (var fi in fies)
 			{
 				++fieldOffsetToRemove;
@@ -1717,9 +1715,19 @@ namespace Com.DocuSign.DSA.Document
 				return;
 			}
 			PdfArray array = GetAcroFieldsRefs();
+			// reader.AcroForm.Fields lists the terminal fields of every hierarchy, so the field's
+			// position in the Fields array is found by its reference.
+			fieldOffsetToRemove = -1;
+			for (int k = 0; k < array.Size; ++k)
+			{
+				PdfIndirectReference ref1 = array[k] as PdfIndirectReference;
+				if (ref1 != null && ref1.Number == _fi.Ref.Number && ref1.Generation == _fi.Ref.Generation)
+					fieldOffsetToRemove = k;
+			}
 			// The array is changed in place, and the catalog and AcroForm are marked, so the
 			// shortened Fields list is written in the increment.
-			array.Remove(fieldOffsetToRemove);
+			if (fieldOffsetToRemove > -1)
+				array.Remove(fieldOffsetToRemove);
 
 			// This is the catalog / root object
 			stamper.MarkUsed(reader.Catalog);

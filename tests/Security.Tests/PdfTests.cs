@@ -35,9 +35,10 @@ namespace Com.DocuSign.DSA.Tests
 
         /// <summary>
         /// A one-page PDF with a line of text at (72, 700); encrypted with the two passwords, and
-        /// with an unsigned signature field "Enc1", when encrypt is set.
+        /// with an unsigned signature field "Enc1", when encrypt is set; with a text field "Person"
+        /// whose kids are "First" and "Last", when hierarchy is set.
         /// </summary>
-        internal static MemoryStream WritePdf(string text, bool encrypt = false)
+        internal static MemoryStream WritePdf(string text, bool encrypt = false, bool hierarchy = false)
         {
             var output = new MemoryStream();
             var document = new TextDocument(PageSize.A4);
@@ -56,6 +57,19 @@ namespace Com.DocuSign.DSA.Tests
                 field.FieldName = "Enc1";
                 field.SetWidget(new iTextSharp.text.Rectangle(100, 100, 250, 150), PdfAnnotation.HighlightInvert);
                 writer.AddAnnotation(field);
+            }
+            if (hierarchy)
+            {
+                PdfFormField person = PdfFormField.CreateEmpty(writer);
+                person.FieldName = "Person";
+                foreach (string name in new[] { "First", "Last" })
+                {
+                    PdfFormField kid = PdfFormField.CreateTextField(writer, false, false, 0);
+                    kid.FieldName = name;
+                    kid.SetWidget(new iTextSharp.text.Rectangle(72, name == "First" ? 600 : 560, 250, name == "First" ? 630 : 590), PdfAnnotation.HighlightInvert);
+                    person.AddKid(kid);
+                }
+                writer.AddAnnotation(person);
             }
             document.Close();
 
@@ -181,7 +195,7 @@ namespace Com.DocuSign.DSA.Tests
         [Fact]
         public void RemoveTakesTheFieldOutOfTheDocument()
         {
-            MemoryStream stream = WritePdf("Contract");
+            MemoryStream stream = WritePdf("Contract", hierarchy: true);
             var doc = new PdfDocument(stream);
             doc.Append(Template("Sig1"));
             doc.Append(Template("Sig2"));
@@ -190,7 +204,8 @@ namespace Com.DocuSign.DSA.Tests
 
             Assert.Equal(new[] { "Sig2" }, new PdfDocument(stream).GetFields().Select(f => f.Id));
             var reader = new PdfReader(stream.ToArray());
-            Assert.Equal(1, reader.GetPageN(1).GetAsArray(PdfName.Annots).Size);
+            Assert.Equal(new[] { "Person.First", "Person.Last", "Sig2" }, reader.AcroForm.Fields.Select(f => f.Name));
+            Assert.Equal(3, reader.GetPageN(1).GetAsArray(PdfName.Annots).Size);
         }
 
         [Fact]
