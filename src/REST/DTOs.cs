@@ -271,6 +271,7 @@ namespace Com.DocuSign.DSA.REST
         public string Password { get; set; }
         public int PasswordType { get; set; }
         public int Rights { get; set; }
+        public long GroupTechID { get; set; }
     }
 
     /// <summary>

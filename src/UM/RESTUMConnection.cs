@@ -88,6 +88,7 @@ namespace Com.DocuSign.DSA.UM
 			addUserReq.Password = Convert.ToBase64String(password);
 			addUserReq.PasswordType = (int)RestClient.RESTV1PasswordType.Binary;
 			addUserReq.Rights = (int)userRights;
+			addUserReq.GroupTechID = groupTechID;
 			UserGetResponse userGetResp = m_RestClient.AddUser(addUserReq);
 			if (userGetResp.Success == false)
 			{
