@@ -1701,7 +1701,6 @@ namespace Com.DocuSign.DSA.Document
 			int fieldOffsetToRemove = -1;
 			foreach (var fi in fies)
 			{
-				++fieldOffsetToRemove;
 				if ((fi.Ref.Number == sigField.FieldReference.Number) && (fi.Ref.Generation == sigField.FieldReference.Generation))
 				{
 					_fi = fi;
@@ -1717,12 +1716,14 @@ namespace Com.DocuSign.DSA.Document
 			PdfArray array = GetAcroFieldsRefs();
 			// reader.AcroForm.Fields lists the terminal fields of every hierarchy, so the field's
 			// position in the Fields array is found by its reference.
-			fieldOffsetToRemove = -1;
 			for (int k = 0; k < array.Size; ++k)
 			{
 				PdfIndirectReference ref1 = array[k] as PdfIndirectReference;
 				if (ref1 != null && ref1.Number == _fi.Ref.Number && ref1.Generation == _fi.Ref.Generation)
+				{
 					fieldOffsetToRemove = k;
+					break;
+				}
 			}
 			// The array is changed in place, and the catalog and AcroForm are marked, so the
 			// shortened Fields list is written in the increment.

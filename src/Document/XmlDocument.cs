@@ -227,7 +227,8 @@ namespace Com.DocuSign.DSA.Document
                     status = X509ChainStatusFlags.Revoked;
                     break;
                 default:
-                    // Several bits at once: the native bits have the chain status flags' own values.
+                    // Any other value, several bits at once too: the native bits have the chain
+                    // status flags' own values.
                     status = (X509ChainStatusFlags)certStatus;
                     break;
             }
